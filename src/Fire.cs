@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Fire that goes out when it touches something on the Water layer.
+/// </summary>
+public class Fire : MonoBehaviour
+{
+    public Sprite distinquished;
+    public ParticleSystem fireParticleSystem;
+
+
+    int _waterLayerMask;
+
+	// Use this for initialization
+	void Start ()
+	{
+	    // NameToLayer returns a layer index rather than a mask, which matches the comparison with
+	    // gameObject.layer.
+	    _waterLayerMask = LayerMask.NameToLayer("Water");
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+    void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.gameObject.layer == _waterLayerMask)
+        {
+            fireParticleSystem.Clear();
+            fireParticleSystem.enableEmission = false;
+            GetComponent<SpriteRenderer>().sprite = distinquished;
+        }
+    }
+}
