@@ -33,7 +33,7 @@ public partial class ArenaScrollView : ScrollViewBehavior, ScrollViewBehavior.Li
         // appear in the carousel.
         foreach (Arena a in StaticDataObjects.Levels)
         {
-            if (a.unlockedBy != Utils.Milestone.None)
+            if (a.unlockedBy != Utils.UnlockedBy.None)
                 _arenas.Add(a);
         }
         // Sort order: arenas the player owns come first, then higher theme values before lower
@@ -372,4 +372,35 @@ public partial class ArenaScrollView : ScrollViewBehavior, ScrollViewBehavior.Li
         }
     }
     #endregion
+
+    /// <summary>
+    /// Builds the carousel entry of an arena, or of the random arena for null. The random entry
+    /// cycles through the listed arenas' pictures with a question mark. The entry is parented under
+    /// this carousel, hidden until the carousel places it.
+    /// </summary>
+    private GameObject CreateArenaScrollViewItem(Arena arena)
+    {
+        GameObject item;
+        if (arena == null)
+        {
+            var sprites = new List<Sprite>();
+            foreach (Arena a in _arenas)
+            {
+                sprites.Add(AssetManager.Instance.GetSprite(a.nameKey + "_preview"));
+            }
+            if (sprites.Count == 0)
+            {
+                sprites.Add(AssetManager.Instance.GetSprite("random_preview"));
+            }
+            item = CreateScrollViewItem(LocalizationManager.Instance.GetString("random"), sprites.ToArray(), false, 0);
+        }
+        else
+        {
+            item = CreateScrollViewItem(LocalizationManager.Instance.GetString(arena.nameKey),
+                new Sprite[] { AssetManager.Instance.GetSprite(arena.nameKey + "_preview") }, false, arena.id);
+        }
+        item.transform.SetParent(transform, false);
+        item.SetActive(false);
+        return item;
+    }
 }

@@ -30,7 +30,7 @@ public partial class CarScrollView : ScrollViewBehavior, ScrollViewBehavior.List
         var gman = GameManager.Instance;
          foreach (CarBehavior c in StaticDataObjects.Cars)
         {
-            if (c.unlockedBy != Utils.Milestone.None)
+            if (c.unlockedBy != Utils.UnlockedBy.None)
                 _cars.Add(c);
         }
         // Owned cars come first, then ascending theme, then ascending id. This is the opposite
@@ -381,4 +381,36 @@ public partial class CarScrollView : ScrollViewBehavior, ScrollViewBehavior.List
         Refresh();
     }
     #endregion
+
+    /// <summary>
+    /// Builds the carousel entry of a car, or of the random car for null, in the team colour
+    /// (isBlue for player 1). The random entry cycles through the listed cars' pictures with a
+    /// question mark. The entry is parented under this carousel, hidden until the carousel places it.
+    /// </summary>
+    private GameObject CreateCarScrollViewItem(bool isBlue, CarBehavior car)
+    {
+        string side = isBlue ? "_blue_built" : "_red_built";
+        GameObject item;
+        if (car == null)
+        {
+            var sprites = new List<Sprite>();
+            foreach (CarBehavior c in _cars)
+            {
+                sprites.Add(AssetManager.Instance.GetSprite(c.nameKey + side, false));
+            }
+            if (sprites.Count == 0)
+            {
+                sprites.Add(AssetManager.Instance.GetSprite("random" + side, false));
+            }
+            item = CreateScrollViewItem(LocalizationManager.Instance.GetString("random"), sprites.ToArray(), false, 0, isBlue);
+        }
+        else
+        {
+            item = CreateScrollViewItem(LocalizationManager.Instance.GetString(car.localizationKey),
+                new Sprite[] { AssetManager.Instance.GetSprite(car.nameKey + side, false) }, false, car.id, isBlue);
+        }
+        item.transform.SetParent(transform, false);
+        item.SetActive(false);
+        return item;
+    }
 }

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using System.Collections;
-using Serializer.Mission;
+using static Serializer.Mission;
 using System.Collections.Generic;
 using System;
 

@@ -464,13 +464,13 @@ public class MainMenu : MenuScreenBase
 
 		foreach (var car in StaticDataObjects.Cars)
 		{
-			if (car.unlockedBy == ItemUnlockCondition.USDollars)
+			if (car.unlockedBy == Utils.UnlockedBy.USDollars)
 				continue;
 			GameManager.Instance.PlayerData.openCarIds.Add (car.id);
 		}
 		foreach (var level in StaticDataObjects.Levels)
 		{
-			if (level.unlockedBy == ItemUnlockCondition.USDollars)
+			if (level.unlockedBy == Utils.UnlockedBy.USDollars)
 				continue;
 			GameManager.Instance.PlayerData.openLevelIds.Add (level.id);
 		}

@@ -44,24 +44,25 @@ namespace PlayFab.UUnit
 			if (next < tests.Count)
 			{
 				MethodInfo test = tests[next++];
-				string testName = test.DeclaringType.Name + "." + test.Name;
-				UUnitTestCase testCase = null;
+				string testName = test.ReflectedType.Name + "." + test.Name;
 				try
 				{
-					testCase = (UUnitTestCase)Activator.CreateInstance(test.ReflectedType);
+					var testCase = (UUnitTestCase)Activator.CreateInstance(test.ReflectedType);
 					testCase.SetUp();
-					test.Invoke(testCase, null);
+					try
+					{
+						test.Invoke(testCase, null);
+					}
+					finally
+					{
+						testCase.TearDown();
+					}
 					result.Passed();
 				}
 				catch (Exception e)
 				{
 					Exception cause = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
 					result.Failed(testName, cause.Message);
-				}
-				finally
-				{
-					if (testCase != null)
-						testCase.TearDown();
 				}
 			}
 			return next >= tests.Count;

@@ -1,0 +1,64 @@
+// Builds the "Menu" scene as the editor holds it: the canvas, the menu handler with its screens and
+// popups, the black layer and the sidebar.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class MenuScene
+{
+	public static void Build ()
+	{
+		Canvas canvas = Ui.Add<Canvas> (null, "Canvas");
+		canvas.gameObject.AddComponent<RectTransform> ().sizeDelta = new Vector2 (1280, 720);
+		GameObject handlerObj = Ui.Obj (canvas.transform, "MenuHandler", false);
+		MenuHandler handler = handlerObj.AddComponent<MenuHandler> ();
+		handler.BlackLayer = Ui.Img (canvas.transform, "BlackLayer").gameObject;
+		handler.BlackLayer.SetActive (false);
+		handler.Sidebar = Ui.Add<SidebarScript> (canvas.transform, "Sidebar").gameObject;
+
+		MainMenuScreen (handlerObj.transform);
+		Transform popups = Ui.Obj (handlerObj.transform, "Popups").transform;
+		foreach (Utils.Popups p in System.Enum.GetValues (typeof(Utils.Popups)))
+			PopupObj (popups, p.ToString ());
+		handlerObj.SetActive (true);
+	}
+
+	static void MainMenuScreen (Transform handler)
+	{
+		GameObject main = Ui.Obj (handler, "Main", false);
+		MainMenu menu = main.AddComponent<MainMenu> ();
+		Transform t = main.transform;
+		menu.logo = Ui.Img (t, "Logo", "logo").gameObject;
+		menu.singlePlayerButton = Ui.Btn (t, "PlayButton", menu.OnClick1P, "play").gameObject;
+		menu.missionsButton = Ui.Btn (t, "MissionsButton", menu.OnClickMissions, "missions").gameObject;
+		Button coins = Ui.Btn (t, "CoinButton", menu.IAPOnClick);
+		menu.coinButton = coins.gameObject;
+		Ui.Add<CoinCounterAnimation> (coins.transform, "CoinMeter").gameObject.AddComponent<Text> ();
+		Ui.Add<ParticleAttraction> (coins.transform, "FlyingCoins");
+		menu.socialMediaDropDownButton = Ui.Btn (t, "SocialMedia").gameObject;
+		menu.buttonOptions = Ui.Btn (t, "Options").gameObject;
+		menu.slidingPanel = Ui.Obj (t, "SlidingPanel");
+		menu.blackSreen = Ui.Img (t, "BlackScreen").gameObject;
+		menu.animatedFromBottom = Ui.Add<RectTransform> (t, "AnimatedFromBottom");
+		Ui.Add<RectTransform> (t, "AnimatedFromRight");
+		menu.achievementButton = Ui.Btn (t, "AchievementButton", menu.OnClickAchievements);
+		GameObject testing = EngineLoop.NewPrefab ("TestingMenu");
+		Ui.Label (testing.transform, "LanguageText");
+		menu.testingMenu = testing;
+	}
+
+	/// <summary>A popup: title, description, item name, image and two buttons (button 2 with a price text and a coin icon).</summary>
+	public static Popup PopupObj (Transform parent, string name)
+	{
+		Popup p = Ui.Add<Popup> (parent, name, false);
+		Transform t = p.transform;
+		p.titleObj = Ui.Label (t, "Title").gameObject;
+		p.descriptionObj = Ui.Label (t, "Description").gameObject;
+		p.itemNameObj = Ui.Label (t, "ItemName").gameObject;
+		p.imageObj = Ui.Img (t, "Image").gameObject;
+		p.button1Obj = Ui.Btn (t, "Button1", null, "").gameObject;
+		p.button2Obj = Ui.Btn (t, "Button2", null, "").gameObject;
+		Ui.Img (p.button2Obj.transform, "Coin", "coin");
+		p.uiParticleEffect = Ui.Obj (t, "Particles", false);
+		return p;
+	}
+}

@@ -1,0 +1,14 @@
+namespace Utils
+{
+	/// <summary>
+	/// The popups MenuHandler.GetPopup hands out.
+	/// </summary>
+	public enum Popups
+	{
+		Info,
+		NoCoins,
+		OutOfCoins,
+		DirectBuy,
+		UpdateAvailable
+	}
+}

@@ -1,0 +1,239 @@
+// Stand-in for Unity's engine: static services (Time, Application, Debug, Screen, PlayerPrefs, Resources,
+// SceneManager, Physics2D, LayerMask, Social, UNet's NetworkClient/NetworkServer).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Time
+    {
+        public static float deltaTime { get; internal set; }
+        public static float time { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float realtimeSinceStartup { get; private set; }
+        public static float timeSinceLevelLoad => time;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+
+        internal static void Advance(float dt)
+        {
+            frameCount++;
+            unscaledDeltaTime = dt; unscaledTime += dt; realtimeSinceStartup += dt;
+            deltaTime = dt * timeScale; time += deltaTime;
+        }
+        internal static void Reset()
+        {
+            deltaTime = time = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = 0;
+            fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0;
+        }
+    }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Portuguese = 28, Russian = 30, Spanish = 34, Unknown = 42 }
+
+    public class Application
+    {
+        /// Set by the host or a test (a stand-in; Unity's is read-only).
+        public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin");
+        public static string dataPath => AppContext.BaseDirectory;
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static bool isMobilePlatform => false;
+        public static bool isEditor => false;
+        public static string version { get; set; } = "1.0";
+        public static string identifier { get; set; } = "com.standin.game";
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static int targetFrameRate { get; set; } = -1;
+        /// Set by Quit(); the host polls it.
+        public static bool quitRequested;
+        public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
+        public static void Quit() { Console.WriteLine("Quit"); quitRequested = true; }
+    }
+
+    public class Debug
+    {
+        public static bool isDebugBuild { get; set; }
+        public static void Log(object message) => Console.WriteLine(message);
+        public static void Log(object message, Object context) => Log(message);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
+        public static void LogWarning(object message, Object context) => LogWarning(message);
+        public static void LogError(object message) => Console.WriteLine("Error: " + message);
+        public static void LogError(object message, Object context) => LogError(message);
+        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
+        public static void LogException(Exception e) => LogError(e);
+        public static void Assert(bool condition, object message = null) { if (!condition) LogError("Assertion failed" + (message == null ? "" : ": " + message)); }
+    }
+
+    public sealed class Screen
+    {
+        public static int width { get; set; } = 1280;
+        public static int height { get; set; } = 720;
+        public static float dpi => 96f;
+    }
+
+    public class PlayerPrefs
+    {
+        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static void SetInt(string key, int value) => values[key] = value;
+        public static void SetFloat(string key, float value) => values[key] = value;
+        public static void SetString(string key, string value) => values[key] = value;
+        public static bool HasKey(string key) => values.ContainsKey(key);
+        public static void DeleteKey(string key) => values.Remove(key);
+        public static void DeleteAll() => values.Clear();
+        public static void Save() { }
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset() { }
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; internal set; } = "";
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
+        public override string ToString() => text;
+    }
+
+    public sealed class Resources
+    {
+        internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
+        internal static readonly Dictionary<(string, Type), Object> placeholders = new Dictionary<(string, Type), Object>();
+        static readonly Type[] artTypes = { typeof(Sprite), typeof(AudioClip), typeof(Font), typeof(Material), typeof(Texture2D), typeof(Texture), typeof(RuntimeAnimatorController), typeof(GameObject) };
+
+        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+        public static Object Load(string path) => Load(path, typeof(Object));
+        /// A registered asset; a TextAsset read from Resources/ next to the program; else, for art and prefabs,
+        /// a blank placeholder named after the path (cached per path).
+        public static Object Load(string path, Type type)
+        {
+            if (registered.TryGetValue(path, out var asset) && asset)
+            {
+                if (type.IsInstanceOfType(asset)) return asset;
+                if (asset is GameObject prefab && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
+            }
+            if (type == typeof(TextAsset) || type == typeof(Object))
+            {
+                foreach (var ext in new[] { ".json", ".csv", ".txt" })
+                {
+                    var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
+                    if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+                }
+                if (type == typeof(TextAsset)) return null;
+            }
+            if (!artTypes.Contains(type)) return null;
+            if (placeholders.TryGetValue((path, type), out var p) && p) return p;
+            var name = path.Substring(path.LastIndexOf('/') + 1);
+            Object made = type == typeof(GameObject) ? EngineLoop.NewPrefab(name)
+                : type == typeof(Sprite) ? new Sprite(new Rect(0, 0, 100, 100)) : (Object)Activator.CreateInstance(type, true);
+            made.name = name;
+            return placeholders[(path, type)] = made;
+        }
+        public static T[] LoadAll<T>(string path) where T : Object =>
+            registered.Where(kv => kv.Key.StartsWith(path) && kv.Value is T).Select(kv => (T)kv.Value).ToArray();
+        public static void UnloadUnusedAssets() { }
+    }
+
+    public struct LayerMask
+    {
+        static readonly List<string> names = new List<string>();
+        internal static void Reset() { names.Clear(); names.AddRange(new[] { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" }); }
+        static LayerMask() => Reset();
+
+        public int value;
+        public static implicit operator int(LayerMask m) => m.value;
+        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
+        /// A stable number per name (0..31; "Default" is 0).
+        public static int NameToLayer(string layerName)
+        {
+            if (string.IsNullOrEmpty(layerName)) return -1;
+            int i = names.IndexOf(layerName);
+            if (i >= 0) return i;
+            if (names.Count >= 32) return -1;
+            names.Add(layerName);
+            return names.Count - 1;
+        }
+        public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : "";
+        public static int GetMask(params string[] layerNames)
+        {
+            int m = 0;
+            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
+            return m;
+        }
+    }
+
+    public class Physics2D
+    {
+        public const int AllLayers = -1;
+        /// Active, enabled colliders on a layer in the mask whose transform lies within the radius; no simulation.
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = AllLayers) =>
+            Object.FindObjectsOfType<Collider2D>()
+                .Where(c => c._enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && ((Vector2)c.transform.position - point).magnitude <= radius)
+                .ToArray();
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = AllLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public bool IsValid() => name != null;
+    }
+
+    public class SceneManager
+    {
+        static string current;
+        /// Recorded; it takes effect at the end of the frame (EngineLoop).
+        public static void LoadScene(string sceneName) { current = sceneName; EngineLoop.LoadScene(sceneName); }
+        public static void LoadScene(int sceneBuildIndex) => Debug.LogError("LoadScene by index is not supported by the stand-in");
+        public static Scene GetActiveScene() => new Scene { name = current ?? "" };
+    }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface IUserProfile
+    {
+        string userName { get; }
+        string id { get; }
+    }
+    public interface ILocalUser : IUserProfile
+    {
+        bool authenticated { get; }
+        void Authenticate(Action<bool> callback);
+    }
+    internal sealed class LocalUser : ILocalUser
+    {
+        public string userName => "";
+        public string id => "0";
+        public bool authenticated => false;
+        public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
+    }
+}
+
+namespace UnityEngine
+{
+    /// No game service here: the local user is never signed in.
+    public static class Social
+    {
+        public static SocialPlatforms.ILocalUser localUser { get; } = new SocialPlatforms.LocalUser();
+        public static void ShowAchievementsUI() => Debug.Log("Social: achievements UI is not available");
+        public static void ShowLeaderboardUI() => Debug.Log("Social: leaderboard UI is not available");
+        public static void ReportScore(long score, string board, Action<bool> callback) => callback?.Invoke(false);
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => callback?.Invoke(false);
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    /// UNet: no networking here.
+    public class NetworkClient { public static bool active => false; }
+    public class NetworkServer { public static bool active => false; }
+}
