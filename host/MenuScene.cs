@@ -16,6 +16,11 @@ public static class MenuScene
 		handler.Sidebar = Ui.Add<SidebarScript> (canvas.transform, "Sidebar").gameObject;
 
 		MainMenuScreen (handlerObj.transform);
+		CarSelectionScreen.Build (handlerObj.transform);
+		MissionScreen.Build (handlerObj.transform);
+		LeagueScreens.Build (handlerObj.transform);
+		ShopScreens.Build (handlerObj.transform);
+		BobbleHeadPrefab.Register ();
 		Transform popups = Ui.Obj (handlerObj.transform, "Popups").transform;
 		foreach (Utils.Popups p in System.Enum.GetValues (typeof(Utils.Popups)))
 			PopupObj (popups, p.ToString ());
