@@ -24,6 +24,7 @@ public static class MenuScene
 		Transform popups = Ui.Obj (handlerObj.transform, "Popups").transform;
 		foreach (Utils.Popups p in System.Enum.GetValues (typeof(Utils.Popups)))
 			PopupObj (popups, p.ToString ());
+		Effects.Menu (canvas.transform);
 		handlerObj.SetActive (true);
 	}
 
@@ -37,27 +38,56 @@ public static class MenuScene
 		menu.missionsButton = Ui.Btn (t, "MissionsButton", menu.OnClickMissions, "missions").gameObject;
 		Button coins = Ui.Btn (t, "CoinButton", menu.IAPOnClick);
 		menu.coinButton = coins.gameObject;
+		Target (coins, Utils.Menus.IAPShop, false);
+		Target (Ui.Btn (t, "BackButton"), Utils.Menus.Main, true);
 		Ui.Add<CoinCounterAnimation> (coins.transform, "CoinMeter").gameObject.AddComponent<Text> ();
 		Ui.Add<ParticleAttraction> (coins.transform, "FlyingCoins");
 		menu.socialMediaDropDownButton = Ui.Btn (t, "SocialMedia").gameObject;
 		menu.buttonOptions = Ui.Btn (t, "Options").gameObject;
 		menu.slidingPanel = Ui.Obj (t, "SlidingPanel");
+		Transform panel = menu.slidingPanel.transform;
+		Ui.Btn (panel, "FacebookButton", menu.OnClickFacebook);
+		Button like = Ui.Btn (panel, "FacebookLikeButton", menu.FacebookLikeClicked);
+		Ui.Add<LocalizedText> (like.transform, "Text").gameObject.AddComponent<LocalizedLabel> ().localizationKey = "like_us_on_facebook";
+		Ui.Btn (panel, "MoreGamesButton", menu.OnClickMoreGames);
+		Ui.Btn (panel, "EveryplayButton", menu.OnClickEveryplay);
 		menu.blackSreen = Ui.Img (t, "BlackScreen").gameObject;
 		menu.animatedFromBottom = Ui.Add<RectTransform> (t, "AnimatedFromBottom");
+		Ui.Btn (menu.animatedFromBottom, "TwoPlayerButton", menu.OnClick2P, "2P");
+		Ui.Btn (menu.animatedFromBottom, "MultiplayerButton", menu.OnClickMultiplayer, "multiplayer");
+		Ui.Btn (menu.animatedFromBottom, "SuperstarStadiumButton", menu.OnClickSuperstarStadium, "superstar");
 		Ui.Add<RectTransform> (t, "AnimatedFromRight");
 		menu.achievementButton = Ui.Btn (t, "AchievementButton", menu.OnClickAchievements);
+
+		// The testing panel prefab: the language line and one button per debug handler.
 		GameObject testing = EngineLoop.NewPrefab ("TestingMenu");
 		Ui.Label (testing.transform, "LanguageText");
+		foreach (string name in new[] { "OpenAllCarsLevelsHelmets", "OpenBasicCarsLevelsHelmets", "AddMaxUpgradePoints",
+			"RemoveAllNonUsedUpgradePoints", "AddCoins", "DecreaseCoins", "IncreaseOnBoarding", "ResetOnBoarding",
+			"ChangeLanguage", "IncreaseOverride", "ResetOverride", "IncreaseAI", "ResetAI", "ResetMissions", "GetNextMission",
+			"ResetAdSkip", "UpgradeAllCharactersToMax", "AddTenUpgradePointsToAll", "DecreaseTenUpgradePointsToAll",
+			"ResetAllCharactersToMin", "HideDebugMenu" })
+			Ui.Btn (testing.transform, name, () => typeof(MainMenu).GetMethod (name).Invoke (menu, null), name);
 		menu.testingMenu = testing;
+	}
+
+	/// <summary>Adds a MenuButton (a back button, or one going to target) that the button's click runs.</summary>
+	static void Target (Button button, Utils.Menus target, bool back)
+	{
+		MenuButton mb = button.gameObject.AddComponent<MenuButton> ();
+		mb.targetMenu = target;
+		mb.isBackButton = back;
+		button.onClick.AddListener (mb.Transition);
 	}
 
 	/// <summary>A popup: title, description, item name, image and two buttons (button 2 with a price text and a coin icon).</summary>
 	public static Popup PopupObj (Transform parent, string name)
 	{
 		Popup p = Ui.Add<Popup> (parent, name, false);
+		p.gameObject.AddComponent<Animator> ();
 		Transform t = p.transform;
-		p.titleObj = Ui.Label (t, "Title").gameObject;
-		p.descriptionObj = Ui.Label (t, "Description").gameObject;
+		p.titleObj = Ui.Add<LocalizedText> (t, "Title").gameObject;
+		p.descriptionObj = Ui.Add<LocalizedText> (t, "Description").gameObject;
 		p.itemNameObj = Ui.Label (t, "ItemName").gameObject;
 		p.imageObj = Ui.Img (t, "Image").gameObject;
 		p.button1Obj = Ui.Btn (t, "Button1", null, "").gameObject;

@@ -176,9 +176,11 @@ public class AdsHelper : SingletonBase<AdsHelper>
             _coinReward = coinAmount;
             _from = from;
             _currentAdRewardType = adRewardType;
-            activeNetwork.Show();
+            // Muted before Show: a network may report the view (and RewardPlayer restore sound)
+            // before Show returns.
             AudioManager.Instance.MuteFX();
             AudioManager.Instance.MuteMusic();
+            activeNetwork.Show();
         }
         else
         {

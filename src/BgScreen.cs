@@ -160,11 +160,9 @@ public class BgScreen : MonoBehaviour
         }
         else
         {
-            // When the grid has wrapped, the oldest frame is the one just after the write head, so
-            // playback starts there.
-            _playbackHead = _recordingHead + 1;
-            if (_playbackHead >= _recordingWidth * _recordingHeight)
-                _playbackHead = 0;
+            // When the grid has wrapped, the write head points at the oldest frame (the next one to
+            // be overwritten), so playback starts there.
+            _playbackHead = _recordingHead;
         }
 
         screenCamera.orthographicSize = replayCameraSize;

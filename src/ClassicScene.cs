@@ -67,7 +67,8 @@ public abstract class ClassicScene : BaseScene
 
 	/// <summary>
 	/// Loads the arena: the level of the match settings, or a random one for level 0 or an unknown
-	/// id. Arenas with rotation mirroring are mirrored half of the time.
+	/// id; -2, -3 and -4 (set by challenges) pick a random football, ice hockey or american
+	/// football arena. Arenas with rotation mirroring are mirrored half of the time.
 	/// </summary>
 	protected virtual void Initialize()
 	{
@@ -75,13 +76,28 @@ public abstract class ClassicScene : BaseScene
 		Arena template = level > 0 ? _gman.GetLevel(level) : null;
 		if (template == null)
 		{
-			template = StaticDataObjects.Levels[Random.Range(0, StaticDataObjects.Levels.Length)];
+			List<Arena> pool = new List<Arena>();
+			foreach (Arena arena in StaticDataObjects.Levels)
+			{
+				if (level > -2 || (level == -2 && arena.theme == Utils.LevelTheme.Football)
+					|| (level == -3 && arena.theme == Utils.LevelTheme.Icehockey)
+					|| (level == -4 && arena.theme == Utils.LevelTheme.AmericanFootball))
+				{
+					pool.Add(arena);
+				}
+			}
+			template = pool[Random.Range(0, pool.Count)];
 		}
 
 		LevelMirrored = Random.Range(0, 2) == 1;
 		mapScript = Instantiate(template);
 		mapScript.name = "Arena";
 		mapScript.Init();
+		// At the lower graphics quality the arena is played without its decoration.
+		if (QualitySettingsManager.Instance.GetQualityLevel() == 0)
+		{
+			mapScript.LightWeight();
+		}
 
 		// The arena templates carry no goals or bounds, so they are added here: Goal1 is where
 		// player 1 scores, next to player 2's spawn, and Goal2 the other way round.
@@ -250,6 +266,26 @@ public abstract class ClassicScene : BaseScene
 	}
 
 	/// <summary>
+	/// The arena's spawn point nearest to spawn that no hazard covers (spawn itself when free, or
+	/// when every point is covered).
+	/// </summary>
+	protected Vector3 FreeSpawnPoint(Vector3 spawn)
+	{
+		Vector3 best = spawn;
+		float bestDistance = float.MaxValue;
+		foreach (Vector3 position in mapScript.GetFreeSpawnPositions())
+		{
+			float distance = (position - spawn).sqrMagnitude;
+			if (distance < bestDistance)
+			{
+				best = position;
+				bestDistance = distance;
+			}
+		}
+		return best;
+	}
+
+	/// <summary>
 	/// Spawns a car of the given id for a player at a point, scaled by the match settings.
 	/// </summary>
 	protected CarBehavior LoadCar(int car, int helmet, int player, bool ai, Vector3 spawn)
@@ -285,15 +321,18 @@ public abstract class ClassicScene : BaseScene
 	}
 
 	/// <summary>
-	/// Counts toward the current challenge; a completed challenge waits for the next level.
+	/// Counts toward the current challenge; a completed challenge earns a league star and waits for
+	/// the next level.
 	/// </summary>
 	protected void IncreaseMissionEndCondition(Serializer.Mission.EndConditionType type, int amount)
 	{
 		Serializer.DailySportsChallenge mission = _gman.CurrentSportsMission;
 		mission.IncreaseEndCondition(type, amount);
-		if (mission.IsCompleted())
+		if (mission.IsCompleted() && !_gman.PlayerData.waitingForNewLevel)
 		{
 			_gman.PlayerData.waitingForNewLevel = true;
+			_gman.PlayerData.currentLeagueStars++;
+			_gman.PlayerData.statistics.highestStarAmount = Mathf.Max(_gman.PlayerData.statistics.highestStarAmount, _gman.PlayerData.currentLeagueStars);
 		}
 		_gman.SaveGame();
 	}

@@ -645,11 +645,11 @@ public class FootballScene : ClassicScene
         Vector3 spawnPoint;
         if (player == 1)
         {
-            spawnPoint = mapScript.SpawnPositionP1;   
+            spawnPoint = FreeSpawnPoint(mapScript.SpawnPositionP1);
         }
         else
         {
-            spawnPoint= mapScript.SpawnPositionP2;
+            spawnPoint = FreeSpawnPoint(mapScript.SpawnPositionP2);
         }
 
         while (true)
@@ -983,6 +983,8 @@ public class FootballScene : ClassicScene
         // force spawn ball as param
         _scoreCounter.overrideBall = true;
         _scoreCounter.overrideBallWithThis = (Football.BallType) ballType;
+        // The round's ball was already dropped; it is replaced by one of this type.
+        _scoreCounter.RespawnBall();
     }
 
     private void SuddenDeathImmediately()

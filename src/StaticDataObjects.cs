@@ -71,6 +71,7 @@ public static class StaticDataObjects
 		foreach (Transform tyre in go.transform)
 		{
 			tyre.gameObject.tag = "Tyre";
+			tyre.gameObject.layer = LayerMask.NameToLayer("Cars");
 			tyre.gameObject.AddComponent<Collider2D>();
 			tyre.gameObject.AddComponent<TyreBehaviour>();
 		}
@@ -95,6 +96,11 @@ public static class StaticDataObjects
 
 		AddChild(go, "Spawn1", ToVector(data.spawn1));
 		AddChild(go, "Spawn2", ToVector(data.spawn2));
+		// Further spawn points, for cars that come back while a hazard covers their own spawn.
+		for (int i = 0; i < data.spawns.Count; i++)
+		{
+			AddChild(go, "Spawn" + (i + 3), ToVector(data.spawns[i]));
+		}
 		AddChild(go, "LightSpawn", ToVector(data.lightSpawn));
 		// Arena.LightWeight switches these off.
 		AddChild(go, "ForegroundClouds", Vector3.zero);
@@ -142,8 +148,10 @@ public static class StaticDataObjects
 		public bool overrideSuddenDeathTime;
 		public List<Utils.SuddenDeathType> suddenDeathTypes = new List<Utils.SuddenDeathType>();
 		public List<Arena.SuddenDeathDelay> suddenDeathDelays = new List<Arena.SuddenDeathDelay>();
-		public float[] spawn1 = { -6f, 1f };
-		public float[] spawn2 = { 6f, 1f };
+		// In the arena's units (Utils.GlobalConstants): on the floor, above minWaterHeight.
+		public float[] spawn1 = { -150f, -120f };
+		public float[] spawn2 = { 150f, -120f };
+		public List<float[]> spawns = new List<float[]> { new[] { -80f, 20f }, new[] { 80f, 20f } };
 		public float[] lightSpawn = { 0f, 5f, -2f };
 	}
 }

@@ -20,7 +20,7 @@ namespace UnityEngine
         internal static string pendingScene;
         static float fixedAccumulator;
 
-        internal class Invocation { public MonoBehaviour target; public string method; public float due, repeat; }
+        internal class Invocation { public MonoBehaviour target; public string method; public float due; }
 
         /// Root objects of the scene, in order.
         public static IEnumerable<GameObject> Roots => rootTransforms.Select(t => t.gameObject).ToArray();
@@ -67,18 +67,15 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(inv)) continue;
                 if (inv.target.destroyed) { invokes.Remove(inv); continue; }
-                if (inv.repeat < 0) invokes.Remove(inv); else inv.due += Math.Max(inv.repeat, 1e-4f);
+                invokes.Remove(inv);
                 Call(inv.target, inv.method, null);
             }
             foreach (var c in coroutines.ToList())
-                if (!c.done && !(c.waitOn is WaitForEndOfFrame) && c.Ready) c.Step();
+                if (!c.done && c.Ready) c.Step();
 
-            Broadcast("LateUpdate");
             foreach (var mb in behaviours.ToList())
                 if (mb.started && mb._enabled && mb._go.live && mb._go.GetComponent<Camera>() is Camera cam && cam._enabled)
                     Message(mb, "OnPreRender");
-            foreach (var c in coroutines.ToList())
-                if (!c.done && c.waitOn is WaitForEndOfFrame) c.Step();
 
             EndOfFrame();
         }
@@ -113,10 +110,11 @@ namespace UnityEngine
             }
         }
 
-        /// Empties the world and resets every static part of the engine stand-in.
+        /// Empties the world (its objects get OnDisable and OnDestroy, as when the player quits) and resets
+        /// every static part of the engine stand-in.
         public static void Reset()
         {
-            foreach (var t in rootTransforms.ToList()) MarkDestroyed(t.gameObject);
+            foreach (var t in rootTransforms.ToList()) DestroyNow(t.gameObject);
             rootTransforms.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
             pendingDestroy.Clear(); timedDestroy.Clear(); scenes.Clear();
             pendingScene = null; fixedAccumulator = 0;
@@ -126,12 +124,6 @@ namespace UnityEngine
             Application.quitRequested = false; Application.targetFrameRate = -1;
             LayerMask.Reset();
             EventSystems.EventSystem.current = null;
-        }
-        static void MarkDestroyed(GameObject go)
-        {
-            go.destroyed = true;
-            foreach (var c in go.components) c.destroyed = true;
-            foreach (var ch in go._transform.children) MarkDestroyed(ch.gameObject);
         }
 
         internal static IEnumerable<GameObject> LiveObjects()
@@ -258,6 +250,7 @@ namespace UnityEngine
             object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
             try { return m.Invoke(mb, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+            catch (ArgumentException e) { Debug.LogException(e); return null; }
         }
 
         /// A message; one declared as returning IEnumerator runs as a coroutine, as Unity does.

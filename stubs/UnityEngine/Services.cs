@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
@@ -33,20 +32,10 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-    public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Portuguese = 28, Russian = 30, Spanish = 34, Unknown = 42 }
-
     public class Application
     {
         /// Set by the host or a test (a stand-in; Unity's is read-only).
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin");
-        public static string dataPath => AppContext.BaseDirectory;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isMobilePlatform => false;
-        public static bool isEditor => false;
-        public static string version { get; set; } = "1.0";
-        public static string identifier { get; set; } = "com.standin.game";
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
         /// Set by Quit(); the host polls it.
         public static bool quitRequested;
@@ -58,22 +47,15 @@ namespace UnityEngine
     {
         public static bool isDebugBuild { get; set; }
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception e) => LogError(e);
-        public static void Assert(bool condition, object message = null) { if (!condition) LogError("Assertion failed" + (message == null ? "" : ": " + message)); }
     }
 
     public sealed class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi => 96f;
     }
 
     public class PlayerPrefs
@@ -93,10 +75,8 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; internal set; } = "";
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
         public override string ToString() => text;
     }
 
@@ -104,10 +84,9 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
         internal static readonly Dictionary<(string, Type), Object> placeholders = new Dictionary<(string, Type), Object>();
-        static readonly Type[] artTypes = { typeof(Sprite), typeof(AudioClip), typeof(Font), typeof(Material), typeof(Texture2D), typeof(Texture), typeof(RuntimeAnimatorController), typeof(GameObject) };
+        static readonly Type[] artTypes = { typeof(Sprite), typeof(AudioClip), typeof(Font), typeof(Material), typeof(Texture2D), typeof(Audio.AudioMixer), typeof(GameObject) };
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         /// A registered asset; a TextAsset read from Resources/ next to the program; else, for art and prefabs,
         /// a blank placeholder named after the path (cached per path).
         public static Object Load(string path, Type type)
@@ -134,9 +113,6 @@ namespace UnityEngine
             made.name = name;
             return placeholders[(path, type)] = made;
         }
-        public static T[] LoadAll<T>(string path) where T : Object =>
-            registered.Where(kv => kv.Key.StartsWith(path) && kv.Value is T).Select(kv => (T)kv.Value).ToArray();
-        public static void UnloadUnusedAssets() { }
     }
 
     public struct LayerMask
@@ -158,13 +134,6 @@ namespace UnityEngine
             names.Add(layerName);
             return names.Count - 1;
         }
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public class Physics2D
@@ -175,25 +144,15 @@ namespace UnityEngine
             Object.FindObjectsOfType<Collider2D>()
                 .Where(c => c._enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && ((Vector2)c.transform.position - point).magnitude <= radius)
                 .ToArray();
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = AllLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-        public bool IsValid() => name != null;
-    }
-
     public class SceneManager
     {
-        static string current;
         /// Recorded; it takes effect at the end of the frame (EngineLoop).
-        public static void LoadScene(string sceneName) { current = sceneName; EngineLoop.LoadScene(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) => Debug.LogError("LoadScene by index is not supported by the stand-in");
-        public static Scene GetActiveScene() => new Scene { name = current ?? "" };
+        public static void LoadScene(string sceneName) => EngineLoop.LoadScene(sceneName);
     }
 }
 
@@ -225,9 +184,6 @@ namespace UnityEngine
     {
         public static SocialPlatforms.ILocalUser localUser { get; } = new SocialPlatforms.LocalUser();
         public static void ShowAchievementsUI() => Debug.Log("Social: achievements UI is not available");
-        public static void ShowLeaderboardUI() => Debug.Log("Social: leaderboard UI is not available");
-        public static void ReportScore(long score, string board, Action<bool> callback) => callback?.Invoke(false);
-        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => callback?.Invoke(false);
     }
 }
 

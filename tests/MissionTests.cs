@@ -1,0 +1,144 @@
+// Challenges (mission matches): the daily challenge played from the mission menu to a lost and a won
+// end, and the rules they rest on (rival choice, match setup, the settings acting in the match,
+// the flawless rule).
+using System;
+using System.Linq;
+using System.Text.Json;
+using Serializer;
+using UnityEngine;
+using Xunit;
+
+public class MissionTests
+{
+	const string Panel = "GameUI/FootballModeUI";
+
+	static DailySportsChallenge Challenge (string json)
+	{
+		return JsonSerializer.Deserialize<DailySportsChallenge> (json, new JsonSerializerOptions { IncludeFields = true });
+	}
+
+	const string Win = "{\"type\":\"FootballWinMatches\"}";
+
+	/// <summary>Sets up a player at game phase 3 with this challenge for today, and presses play in the mission menu.</summary>
+	static void Play (DailySportsChallenge challenge, int stars = 0)
+	{
+		PlayerData p = GameManager.Instance.PlayerData;
+		p.gamePhase = 3;
+		p.season = LeagueManager.Instance.CurrentSeason;
+		p.currentLeagueStars = stars;
+		p.currentSportsChallenge = challenge;
+		p.dailyChallengeDate = DateTime.Now;
+		challenge.active = true;
+		TestHost.Run ("call Canvas/MenuHandler/Main MainMenu OnClickMissions", "tick 0.5",
+			"click Canvas/MenuHandler/MissionSelection/PlayButton", "tick", "tick");
+	}
+
+	static bool Active (string path)
+	{
+		return TestHost.Find (path).activeInHierarchy;
+	}
+
+	static bool Logged (string name, string key, string value)
+	{
+		return Firebase.Analytics.FirebaseAnalytics.Logged.Any (e => e.name == name && e.parameters.ContainsKey (key) && e.parameters [key] == value);
+	}
+
+	static bool[] Slots (string row)
+	{
+		return Enumerable.Range (0, 5).Select (i => Active (Panel + "/" + row + "/Star" + i)).ToArray ();
+	}
+
+	[Fact]
+	public void FlawlessChallengeIsLostOnTheFirstRedGoalThenWon ()
+	{
+		TestHost.Start ();
+		Play (Challenge ("{\"id\":2,\"titleKey\":\"challenge_flawless_title\",\"tags\":[\"Football\"],\"requirement\":2,\"endConditions\":[" + Win + ",{\"type\":\"FootballFlawlessVictory\"}]}"));
+		GameManager g = GameManager.Instance;
+		Assert.Equal (Utils.GameMode.FootballMission, g.matchSettings.gameMode);
+		Assert.Equal (Utils.LevelTheme.Football, UnityEngine.Object.FindObjectOfType<Arena> ().theme);
+		Assert.Equal (new[] { false, false, false, false, true }, Slots ("P2GrayStars"));
+
+		TestHost.Run ("trigger enter Arena/Goal2 Ball", "tick 2");
+		Assert.True (g.gameEnded);
+		Assert.True (Logged ("Challenge ended", "Passed", "false"));
+		Assert.True (Logged ("select_content", "item_id", "MissionLost"));
+		Assert.True (Active ("GameUI/MissionFailedMenu"));
+		Assert.NotNull (TestHost.Find (Panel).GetComponentInChildren<SportsBobbleHeadManager> ());
+
+		TestHost.Run ("call SceneManager FootballScene Retry", "tick",
+			"trigger enter Arena/Goal1 Ball", "tick 2", "click GameUI/GoalMenu/Buttons/Continue", "tick",
+			"trigger enter Arena/Goal1 Ball", "tick 3");
+		Assert.True (g.PlayerData.waitingForNewLevel);
+		Assert.Equal (2, g.PlayerData.challengesPlayedThisSeason);
+		Assert.Equal (1, g.PlayerData.challengesWonThisSeason);
+		Assert.True (Active ("GameUI/Drones/LeagueStatus"));
+		Assert.True (Logged ("Challenge ended", "Passed", "true"));
+		Assert.True (Logged ("select_content", "item_id", "MissionWon"));
+	}
+
+	[Fact]
+	public void RivalOfTheLeagueStarsGivesTheChallenge ()
+	{
+		TestHost.Start ();
+		PlayerData p = GameManager.Instance.PlayerData;
+		p.currentLeagueStars = 2;
+		p.redRivals = new[] {
+			new RedRival { carId = 1, starAmount = 2, defeated = true },
+			new RedRival { carId = 4, starAmount = 2, titleKey = "red_rival_title" },
+			new RedRival { carId = 7, starAmount = 14 } };
+		DailySportsChallenge rival = SportsMissionManager.Instance.GetNewChallenge ();
+		Assert.Equal (1004, rival.id);
+		Assert.Equal ("red_rival_title", rival.titleKey);
+		Assert.Contains (rival.missionSettings, s => s.type == Mission.MissionSettingType.CertainCarForEnemy && s.param == "4");
+
+		DailySportsChallenge pool = SportsMissionManager.Instance.GetNewChallenge (false);
+		Assert.True (pool.id < 1000);
+		Assert.Equal (new[] { 2, 1, 14 }, p.redRivals.Select (r => r.starAmount));
+		Assert.True (SportsMissionManager.Instance.GetNewChallenge ().id < 1000);
+	}
+
+	[Fact]
+	public void SetupTakesTheChallengesSettingsAndOverride ()
+	{
+		TestHost.Start ();
+		GameManager g = GameManager.Instance;
+		g.matchSettings.p1Car = 6;
+		g.PlayerData.currentSportsChallenge = Challenge ("{\"tags\":[\"IceHockey\"],\"requirement\":4,\"endConditions\":[" + Win + "],\"missionSettings\":["
+			+ "{\"type\":\"CertainCarForEnemy\",\"param\":\"3\"},{\"type\":\"ScaleCars\",\"param\":\"0.7\"},{\"type\":\"ScaleCarForEnemy\",\"param\":\"1.5\"},{\"type\":\"ScaleBalls\",\"param\":\"1.6\"}]}");
+		SportsMissionManager.Instance.SetupMissionParameters ();
+		MatchSettings m = g.matchSettings;
+		Assert.Equal (new object[] { false, true, 0, 3, 5, 5, 0.7f, 1.5f, 1.6f, -3, 4 },
+			new object[] { m.p1AIOn, m.p2AIOn, m.p1Car, m.p2Car, m.p1Helmet, m.p2Helmet, m.p1Scale, m.p2Scale, m.ballScale, m.level, g.matchLength });
+
+		g.overrideMatchLength = 2;
+		SportsMissionManager.Instance.SetupMissionParameters ();
+		Assert.Equal (2, g.matchLength);
+		Assert.Equal (2, g.CurrentSportsMission.requirement);
+		Assert.Equal (2, g.CurrentSportsMission.endConditions [0].amountRequired);
+		g.overrideMatchLength = 0;
+	}
+
+	[Fact]
+	public void MatchActsOnXVsYSpecialBallAndImmediateSuddenDeath ()
+	{
+		TestHost.Start ();
+		Play (Challenge ("{\"tags\":[\"AmericanFootball\"],\"endConditions\":[" + Win + "],\"missionSettings\":["
+			+ "{\"type\":\"XVsY\",\"param\":\"2-3\"},{\"type\":\"SpecialBall\",\"param\":\"1\"},{\"type\":\"SuddenDeathImmediately\"}]}"));
+		Assert.Equal (Utils.LevelTheme.AmericanFootball, UnityEngine.Object.FindObjectOfType<Arena> ().theme);
+		Func<int, int> cars = player => UnityEngine.Object.FindObjectsOfType<CarBehavior> ().Count (c => c.player == player);
+		Assert.Equal (2, cars (1));
+		Assert.Equal (3, cars (2));
+		Assert.Equal (Football.BallType.SuddenDeath, TestHost.Find ("Ball").GetComponent<Football> ().type);
+		Assert.True (UnityEngine.Object.FindObjectOfType<ScoreCounter> ().suddenDeathNow);
+		TestHost.Run ("tick 5.5");
+		Assert.Equal (2, UnityEngine.Object.FindObjectOfType<ScoreCounter> ().spawnedSuddenDeathBalls.Count);
+
+		// A red goal of a challenge without the flawless condition does not end it; the round is set up again.
+		Assert.Equal (new[] { false, false, true, true, true }, Slots ("P2GrayStars"));
+		TestHost.Run ("trigger enter Arena/Goal2 Ball", "tick 2");
+		Assert.False (GameManager.Instance.gameEnded);
+		Assert.True (Active ("GameUI/GoalMenu"));
+		TestHost.Run ("click GameUI/GoalMenu/Buttons/Continue", "tick");
+		Assert.Equal (3, cars (2));
+	}
+}
