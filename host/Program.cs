@@ -36,8 +36,6 @@ public static class Program
 		EngineLoop.RegisterScene ("Menu", MenuScene.Build);
 		EngineLoop.RegisterScene ("Game", GameScene.Build);
 		SceneManager.LoadScene ("Menu");
-		// The load takes effect at the end of the first frame; the scene's Start runs in the next.
-		EngineLoop.Frame (1f / 60f);
 		EngineLoop.Frame (1f / 60f);
 	}
 

@@ -194,6 +194,7 @@ public class EffectsTests
 		Console.SetOut (log);
 		EffectsUUnitCase.Ran = 0;
 		TestHost.Start (true);
+		TestHost.Run ("tick");
 		int first = EffectsUUnitCase.Ran;
 		TestHost.Run ("tick");
 		Console.SetOut (console);

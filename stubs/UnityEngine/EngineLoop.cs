@@ -42,13 +42,7 @@ namespace UnityEngine
         public static void Frame(float dt)
         {
             Time.Advance(dt);
-            for (int pass = 0; pass < 10; pass++)
-            {
-                var starting = behaviours.Where(m => !m.started && m.awoken && m._enabled && m._go.live).ToList();
-                if (starting.Count == 0) break;
-                foreach (var mb in starting)
-                    if (!mb.started && mb._enabled && mb._go.live) { mb.started = true; Message(mb, "Start"); }
-            }
+            StartPending();
 
             float frameDelta = Time.deltaTime;
             fixedAccumulator += frameDelta;
@@ -80,6 +74,17 @@ namespace UnityEngine
             EndOfFrame();
         }
 
+        static void StartPending()
+        {
+            for (int pass = 0; pass < 10; pass++)
+            {
+                var starting = behaviours.Where(m => !m.started && m.awoken && m._enabled && m._go.live).ToList();
+                if (starting.Count == 0) break;
+                foreach (var mb in starting)
+                    if (!mb.started && mb._enabled && mb._go.live) { mb.started = true; Message(mb, "Start"); }
+            }
+        }
+
         static void Broadcast(string message)
         {
             foreach (var mb in behaviours.ToList())
@@ -105,7 +110,8 @@ namespace UnityEngine
                 pendingScene = null;
                 foreach (var t in rootTransforms.ToList())
                     if (!t.gameObject.dontDestroy) DestroyNow(t.gameObject);
-                if (scenes.TryGetValue(name, out var build)) build();
+                // As in Unity, the loaded scene's objects start within the frame that loads it.
+                if (scenes.TryGetValue(name, out var build)) { build(); StartPending(); }
                 else Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been added to the build settings");
             }
         }
