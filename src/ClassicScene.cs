@@ -197,7 +197,9 @@ public abstract class ClassicScene : BaseScene
 
 		_scoreCounter.suddenDeathNow = false;
 		_scoreCounter.ballLauncher.GetComponent<BallLauncher>().ClearQueue();
-		_scoreCounter.RespawnBall();
+		// The ball drops once the round is set up, so a challenge's special ball (set by the match
+		// after this) is the one dropped.
+		_scoreCounter.Invoke("RespawnBall", 0f);
 
 		if (_suddenDeathArmed)
 		{

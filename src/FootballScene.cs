@@ -983,8 +983,6 @@ public class FootballScene : ClassicScene
         // force spawn ball as param
         _scoreCounter.overrideBall = true;
         _scoreCounter.overrideBallWithThis = (Football.BallType) ballType;
-        // The round's ball was already dropped; it is replaced by one of this type.
-        _scoreCounter.RespawnBall();
     }
 
     private void SuddenDeathImmediately()
