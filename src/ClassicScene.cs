@@ -197,9 +197,7 @@ public abstract class ClassicScene : BaseScene
 
 		_scoreCounter.suddenDeathNow = false;
 		_scoreCounter.ballLauncher.GetComponent<BallLauncher>().ClearQueue();
-		// The ball drops once the round is set up, so a challenge's special ball (set by the match
-		// after this) is the one dropped.
-		_scoreCounter.Invoke("RespawnBall", 0f);
+		_scoreCounter.RespawnBall();
 
 		if (_suddenDeathArmed)
 		{

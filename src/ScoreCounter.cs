@@ -34,6 +34,15 @@ public class ScoreCounter : MonoBehaviour
 		}
 	}
 
+	void Update()
+	{
+		// A challenge sets its special ball after the round's ball was dropped: that ball is replaced.
+		if (overrideBall && ball != null && ball.GetComponent<Football>().type != overrideBallWithThis)
+		{
+			RespawnBall();
+		}
+	}
+
 	/// <summary>
 	/// An extra ball for sudden death, handed to the launcher, which throws it in.
 	/// </summary>
