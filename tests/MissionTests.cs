@@ -69,6 +69,7 @@ public class MissionTests
 			"trigger enter Arena/Goal1 Ball", "tick 2", "click GameUI/GoalMenu/Buttons/Continue", "tick",
 			"trigger enter Arena/Goal1 Ball", "tick 3");
 		Assert.True (g.PlayerData.waitingForNewLevel);
+		Assert.Equal (1, g.PlayerData.currentLeagueStars);
 		Assert.Equal (2, g.PlayerData.challengesPlayedThisSeason);
 		Assert.Equal (1, g.PlayerData.challengesWonThisSeason);
 		Assert.True (Active ("GameUI/Drones/LeagueStatus"));
