@@ -188,14 +188,7 @@ public class GameManager : SingletonBase<GameManager>
 	/// </summary>
 	public bool BuyCharacter(int carId)
 	{
-		int price;
-		if (!DriveAheadStoreAssets.CHARACTERPRIZES.TryGetValue(carId, out price) || PlayerData.openCarIds.Contains(carId) || PlayerData.coins < price)
-			return false;
-		PlayerData.coins -= price;
-		PlayerData.openCarIds.Add(carId);
-		SaveGame();
-		AnalyticsManager.Instance.LogEventCoinsSpent("Car " + carId, price);
-		return true;
+		return BuyForCoins(DriveAheadStoreAssets.CHARACTERPRIZES, PlayerData.openCarIds, carId, "Car ");
 	}
 
 	/// <summary>
@@ -203,13 +196,18 @@ public class GameManager : SingletonBase<GameManager>
 	/// </summary>
 	public bool BuyLevel(int levelId)
 	{
+		return BuyForCoins(DriveAheadStoreAssets.LEVELPRICES, PlayerData.openLevelIds, levelId, "Level ");
+	}
+
+	bool BuyForCoins(Dictionary<int, int> prices, HashSet<int> owned, int id, string kind)
+	{
 		int price;
-		if (!DriveAheadStoreAssets.LEVELPRICES.TryGetValue(levelId, out price) || PlayerData.openLevelIds.Contains(levelId) || PlayerData.coins < price)
+		if (!prices.TryGetValue(id, out price) || owned.Contains(id) || PlayerData.coins < price)
 			return false;
 		PlayerData.coins -= price;
-		PlayerData.openLevelIds.Add(levelId);
+		owned.Add(id);
 		SaveGame();
-		AnalyticsManager.Instance.LogEventCoinsSpent("Level " + levelId, price);
+		AnalyticsManager.Instance.LogEventCoinsSpent(kind + id, price);
 		return true;
 	}
 
