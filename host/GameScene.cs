@@ -2,7 +2,6 @@
 // big screen, the scene manager object with the match script, the match UI (score panel with its star
 // rows, goal menu, control panels, pause menu, drones) and the ball prefabs the match loads.
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class GameScene
@@ -35,7 +34,7 @@ public static class GameScene
 		gameUI.pauseMenu = Ui.Obj (ui.transform, "PauseMenu", false);
 		Ui.Btn (gameUI.pauseMenu.transform, "Resume", () => Scene ().Unpause (), "Resume");
 		Ui.Btn (gameUI.pauseMenu.transform, "Retry", () => Scene ().Retry (), "Retry");
-		Ui.Btn (gameUI.pauseMenu.transform, "Menu", ToMenu, "Menu");
+		Ui.Btn (gameUI.pauseMenu.transform, "Menu", () => Scene ().BackToMenu (), "Menu");
 		Drones (ui.transform, gameUI.panelFootballModeUI.GetComponent<FootballModeUI> ());
 		ui.SetActive (true);
 
@@ -48,12 +47,6 @@ public static class GameScene
 	static FootballScene Scene ()
 	{
 		return Object.FindObjectOfType<FootballScene> ();
-	}
-
-	static void ToMenu ()
-	{
-		Time.timeScale = 1f;
-		SceneManager.LoadScene ("Menu");
 	}
 
 	static void Ball (string type)
@@ -193,8 +186,8 @@ public static class GameScene
 		Ui.Btn (drones.Find ("IAP"), "Shop", ui.OnIAP, "Shop");
 		Ui.Btn (drones.Find ("Replay"), "Replay", () => Scene ().PlayReplay (), "Replay");
 		Ui.Btn (drones.Find ("Casino"), "Retry", () => Scene ().Retry (), "Retry");
-		Ui.Btn (drones.Find ("Casino"), "Menu", ToMenu, "Menu");
-		Ui.Btn (drones.Find ("LeagueStatus"), "Menu", ToMenu, "Menu");
-		Ui.Btn (drones.Find ("LeagueStarLost"), "Menu", ToMenu, "Menu");
+		Ui.Btn (drones.Find ("Casino"), "Menu", () => Scene ().BackToMenu (), "Menu");
+		Ui.Btn (drones.Find ("LeagueStatus"), "Menu", () => Scene ().BackToMenu (), "Menu");
+		Ui.Btn (drones.Find ("LeagueStarLost"), "Menu", () => Scene ().BackToMenu (), "Menu");
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Random = UnityEngine.Random;
 
 /// <summary>
@@ -263,6 +264,15 @@ public abstract class ClassicScene : BaseScene
 		{
 			gameUI.pauseMenu.SetActive(false);
 		}
+	}
+
+	/// <summary>
+	/// Leaves the match for the main menu, at normal speed.
+	/// </summary>
+	public void BackToMenu()
+	{
+		Time.timeScale = 1f;
+		SceneManager.LoadScene("Menu");
 	}
 
 	/// <summary>
