@@ -31,6 +31,8 @@ public static class GameScene
 		gameUI.panel1PControls = Controls (ui.transform, "Controls1P");
 		gameUI.panel2PControls = Controls (ui.transform, "Controls2P");
 		gameUI.missionFailedMenu = Ui.Obj (ui.transform, "MissionFailedMenu", false);
+		Ui.Btn (gameUI.missionFailedMenu.transform, "Retry", () => Scene ().Retry (), "Retry");
+		Ui.Btn (gameUI.missionFailedMenu.transform, "Menu", () => Scene ().BackToMenu (), "Menu");
 		gameUI.pauseMenu = Ui.Obj (ui.transform, "PauseMenu", false);
 		Ui.Btn (gameUI.pauseMenu.transform, "Resume", () => Scene ().Unpause (), "Resume");
 		Ui.Btn (gameUI.pauseMenu.transform, "Retry", () => Scene ().Retry (), "Retry");
