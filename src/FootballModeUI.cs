@@ -333,6 +333,8 @@ public class FootballModeUI : MonoBehaviour
                         SingletonBase<AnalyticsManager>.Instance.LogEventCustom(AnalyticsManager.SportsCustomEventType.MissionResult, -1, -1, "MissionLost");
 
                     }
+
+                    SingletonBase<GameManager>.Instance.SaveGame();
                 }
                 else
                 {
