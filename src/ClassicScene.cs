@@ -332,7 +332,9 @@ public abstract class ClassicScene : BaseScene
 
 	/// <summary>
 	/// Counts toward the current challenge; a completed challenge earns a league star and waits for
-	/// the next level.
+	/// the next level. A won red rival challenge (id 1000 plus the rival's car id, as
+	/// SportsMissionPool makes it) beats that rival. The league opens with a star: until the ladder's
+	/// walkthrough has been shown, the main menu's bobble head tells of it.
 	/// </summary>
 	protected void IncreaseMissionEndCondition(Serializer.Mission.EndConditionType type, int amount)
 	{
@@ -343,6 +345,14 @@ public abstract class ClassicScene : BaseScene
 			_gman.PlayerData.waitingForNewLevel = true;
 			_gman.PlayerData.currentLeagueStars++;
 			_gman.PlayerData.statistics.highestStarAmount = Mathf.Max(_gman.PlayerData.statistics.highestStarAmount, _gman.PlayerData.currentLeagueStars);
+			foreach (Serializer.RedRival rival in _gman.PlayerData.redRivals)
+			{
+				if (mission.id == 1000 + rival.carId)
+				{
+					rival.defeated = true;
+				}
+			}
+			_gman.PlayerData.showLeagueOnBoarding = !_gman.PlayerData.LadderOnboardingShown;
 		}
 		_gman.SaveGame();
 	}

@@ -330,6 +330,7 @@ public class LadderScrollView : ScrollRect
                     OnBoardingOKButton.gameObject.SetActive(false);
 
                     SingletonBase<GameManager>.Instance.PlayerData.LadderOnboardingShown = true;
+                    SingletonBase<GameManager>.Instance.PlayerData.showLeagueOnBoarding = false;
 
                     this.horizontal = true;
                     BlackScreen.GetComponent<OnboardingBlackLayer>().ignorePhase = false;
