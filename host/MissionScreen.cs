@@ -1,5 +1,6 @@
 // Builds the mission selection screen under the menu handler of the "Menu" scene: the challenge's
-// title, its play button and the trophy button to the league ladder.
+// title and description, its play button (or the skip with an ad while a won challenge waits for the
+// next one) and the trophy button to the league ladder.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,7 +11,9 @@ public static class MissionScreen
 		MissionMenu menu = Ui.Add<MissionMenu> (handler, Utils.Menus.MissionSelection.ToString (), false);
 		Transform t = menu.transform;
 		menu.missionTitle = Ui.Label (t, "MissionTitle");
-		Ui.Btn (t, "PlayButton", menu.OnClickPlay, "play");
+		menu.missionDescription = Ui.Label (t, "MissionDescription");
+		menu.playButton = Ui.Btn (t, "PlayButton", menu.OnClickPlay, "play").gameObject;
+		menu.adSkipButton = Ui.Btn (t, "AdSkipButton", menu.OnClickAdSkip, "skip with ad").gameObject;
 		Ui.Btn (t, "TrophyButton", menu.OnClickTrophy);
 		Ui.Btn (t, "BackButton", menu.TransitionToPreviousScreen);
 	}
