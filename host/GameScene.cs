@@ -190,6 +190,7 @@ public static class GameScene
 		Ui.Btn (drones.Find ("Casino"), "Retry", () => Scene ().Retry (), "Retry");
 		Ui.Btn (drones.Find ("Casino"), "Menu", () => Scene ().BackToMenu (), "Menu");
 		Ui.Btn (drones.Find ("LeagueStatus"), "Menu", () => Scene ().BackToMenu (), "Menu");
+		LeagueScreens.LeaguePanel (drones.Find ("LeagueStatus"));
 		Ui.Btn (drones.Find ("LeagueStarLost"), "Menu", () => Scene ().BackToMenu (), "Menu");
 	}
 }

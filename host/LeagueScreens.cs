@@ -61,13 +61,15 @@ public static class LeagueScreens
 		Ui.Btn (popup, "TrophyButton", menu.OnClickTrophy);
 		menu.LeaguePopUp.SetActive (false);
 
-		LeaguePanel (handler);
+		LeaguePanel (handler.Find (Utils.Menus.MissionSelection.ToString ()) ?? handler);
 	}
 
-	/// <summary>The league panel: in the mission selection screen, or on its own under the handler.</summary>
-	static void LeaguePanel (Transform handler)
+	/// <summary>
+	/// The league panel: in the mission selection screen (or on its own under the handler), and on
+	/// the match's LeagueStatus drone.
+	/// </summary>
+	public static void LeaguePanel (Transform parent)
 	{
-		Transform parent = handler.Find (Utils.Menus.MissionSelection.ToString ()) ?? handler;
 		LeagueMenu panel = Ui.Add<LeagueMenu> (parent, "LeaguePanel", false);
 		Transform t = panel.transform;
 		panel.SeasonName = Ui.Label (t, "SeasonName");
