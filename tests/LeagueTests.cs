@@ -52,6 +52,7 @@ public class LeagueTests
 		int gold = r [(int)LeagueManager.Ranks.Gold], superstar = r [(int)LeagueManager.Ranks.Superstar];
 		PlayerData data = Save (gold + 3, false, 2, gold + 1, 9, superstar);
 		data.redRivals [0].defeated = true;
+		data.showLeagueOnBoarding = true;
 		TestHost.Run ("call Canvas/MenuHandler/Main MainMenu OnClickSuperstarStadium", "tick 1");
 
 		Transform goldCars = Cars (LeagueManager.Ranks.Gold);
@@ -76,6 +77,7 @@ public class LeagueTests
 		Assert.False (TestHost.Find ("Canvas/BlackLayer").activeSelf);
 		Assert.True (TestHost.Find (Ladder + "/LadderView").GetComponent<LadderScrollView> ().horizontal);
 		Assert.Contains ("\"LadderOnboardingShown\": true", File.ReadAllText (Path.Combine (dir, "save.json")));
+		Assert.Contains ("\"showLeagueOnBoarding\": false", File.ReadAllText (Path.Combine (dir, "save.json")));
 
 		// The countdown is rewritten each second while the ladder is on show.
 		Text countdown = TestHost.Find (Ladder + "/SeasonEndsIn").GetComponent<Text> ();

@@ -2,10 +2,12 @@
 // end, and the rules they rest on (rival choice, match setup, the settings acting in the match,
 // the flawless rule).
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Serializer;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class MissionTests
@@ -51,7 +53,7 @@ public class MissionTests
 	[Fact]
 	public void FlawlessChallengeIsLostOnTheFirstRedGoalThenWon ()
 	{
-		TestHost.Start ();
+		string dir = TestHost.Start ();
 		Play (Challenge ("{\"id\":2,\"titleKey\":\"challenge_flawless_title\",\"tags\":[\"Football\"],\"requirement\":2,\"endConditions\":[" + Win + ",{\"type\":\"FootballFlawlessVictory\"}]}"));
 		GameManager g = GameManager.Instance;
 		Assert.Equal (Utils.GameMode.FootballMission, g.matchSettings.gameMode);
@@ -65,7 +67,8 @@ public class MissionTests
 		Assert.True (Active ("GameUI/MissionFailedMenu"));
 		Assert.NotNull (TestHost.Find (Panel).GetComponentInChildren<SportsBobbleHeadManager> ());
 
-		TestHost.Run ("call SceneManager FootballScene Retry", "tick",
+		Assert.True (Logged ("select_content", "item_id", "Challenge"));
+		TestHost.Run ("click GameUI/MissionFailedMenu/Retry", "tick",
 			"trigger enter Arena/Goal1 Ball", "tick 2", "click GameUI/GoalMenu/Buttons/Continue", "tick",
 			"trigger enter Arena/Goal1 Ball", "tick 3");
 		Assert.True (g.PlayerData.waitingForNewLevel);
@@ -73,8 +76,38 @@ public class MissionTests
 		Assert.Equal (2, g.PlayerData.challengesPlayedThisSeason);
 		Assert.Equal (1, g.PlayerData.challengesWonThisSeason);
 		Assert.True (Active ("GameUI/Drones/LeagueStatus"));
+		Assert.Equal ("1/5", TestHost.Find ("GameUI/Drones/LeagueStatus/LeaguePanel/Progress").GetComponent<Text> ().text);
+		Assert.Contains ("\"challengesWonThisSeason\": 1", File.ReadAllText (Path.Combine (dir, "save.json")));
 		Assert.True (Logged ("Challenge ended", "Passed", "true"));
 		Assert.True (Logged ("select_content", "item_id", "MissionWon"));
+	}
+
+	[Fact]
+	public void WonRivalIsBeatenAndTheNextChallengeWaitsForTheAdSkip ()
+	{
+		string dir = TestHost.Start ();
+		PlayerData p = GameManager.Instance.PlayerData;
+		p.redRivals = new[] { new RedRival { carId = 4, titleKey = "red_rival_title", descriptionKey = "red_rival_desc" } };
+		DailySportsChallenge rival = SportsMissionManager.Instance.GetNewChallenge ();
+		rival.requirement = 1;
+		Play (rival);
+		TestHost.Run ("trigger enter Arena/Goal1 Ball", "tick 3", "click GameUI/Drones/LeagueStatus/Menu", "tick");
+		Assert.True (p.showLeagueOnBoarding);
+		Assert.Contains ("\"defeated\": true", File.ReadAllText (Path.Combine (dir, "save.json")));
+
+		const string Screen = "Canvas/MenuHandler/MissionSelection";
+		TestHost.Run ("call Canvas/MenuHandler/Main MainMenu OnClickMissions", "tick 0.5");
+		Assert.Equal ("Beat your red rival to move up the ladder!", TestHost.Find (Screen + "/MissionDescription").GetComponent<Text> ().text);
+		Assert.False (Active (Screen + "/PlayButton"));
+		TestHost.Run ("click " + Screen + "/AdSkipButton", "tick", "tick");
+		Assert.False (p.waitingForNewLevel);
+		Assert.True (Active (Screen + "/PlayButton"));
+		Assert.False (Active (Screen + "/AdSkipButton"));
+
+		// Within the skip's cooldown a won challenge offers neither.
+		p.waitingForNewLevel = true;
+		TestHost.Run ("call " + Screen + " MissionMenu WillEnterMenu");
+		Assert.False (Active (Screen + "/PlayButton") || Active (Screen + "/AdSkipButton"));
 	}
 
 	[Fact]
