@@ -25,6 +25,7 @@ public abstract class ClassicScene : BaseScene
 	protected ScoreCounter _scoreCounter;
 	protected bool _paused;
 	protected List<CarBehavior> cars = new List<CarBehavior>();
+	BgScreen _bgScreen;
 
 	bool _roundRunning;
 	int _roundStartScore;
@@ -42,6 +43,7 @@ public abstract class ClassicScene : BaseScene
 	protected virtual void Awake()
 	{
 		_gman = GameManager.Instance;
+		_bgScreen = FindObjectOfType<BgScreen>();
 		_scoreCounter = GetComponent<ScoreCounter>();
 		if (_scoreCounter == null)
 		{
@@ -121,6 +123,8 @@ public abstract class ClassicScene : BaseScene
 	/// <summary>
 	/// Runs the sport's hits (goals), notices the end of a round, and counts the sudden death down:
 	/// the arena's hazards start when the timer, begun at the arena's suddenDeathTime, runs out.
+	/// The big screen follows the match ball while the round runs (a challenge's special ball
+	/// replaces the round's first one) and plays the recording back after a goal.
 	/// </summary>
 	protected virtual void Update()
 	{
@@ -130,17 +134,23 @@ public abstract class ClassicScene : BaseScene
 		}
 
 		HandleHits();
+		bool goal = _gman.footballScore1 + _gman.footballScore2 != _roundStartScore;
+		if (goal && _bgScreen.CanShowRecording())
+		{
+			_bgScreen.StartPlayback();
+		}
 
 		if (!_roundRunning)
 		{
 			return;
 		}
 
-		if (_gman.footballScore1 + _gman.footballScore2 != _roundStartScore)
+		if (goal)
 		{
 			RoundOver();
 			return;
 		}
+		_bgScreen.FollowTransform(_scoreCounter.ball.transform);
 
 		if (_scoreCounter.useSuddenDeath)
 		{

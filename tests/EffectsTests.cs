@@ -63,7 +63,7 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void CameraCapsAtLevelHeightAndBgScreenReplaysOnceFromTheOldest ()
+	public void CameraCapsAtLevelHeightAndBgScreenFollowsTheBallAndReplaysAGoalFromTheOldest ()
 	{
 		Match (116, 960);
 		Assert.Equal (307f / 2, Get<Camera> ("Main Camera").orthographicSize);
@@ -76,23 +76,23 @@ public class EffectsTests
 		Assert.Equal (3f, screen.GetRecordingDuration ());
 		TestHost.Run ("tick 6.5");
 		Assert.True (screen.CanShowRecording ());
+		Assert.Equal (60f, cam.orthographicSize);
+		Assert.Equal ((Vector2)T ("Ball").position, (Vector2)cam.transform.position);
 
-		// 301 frames recorded: cell 0 was written over, cell 1 holds the oldest frame.
-		TestHost.Run ("tick", "tick");
-		screen.StartPlayback ();
+		// A goal plays the recording back: 301 frames recorded, cell 0 was written over, cell 1 holds the oldest.
+		TestHost.Run ("tick", "tick", "pref ContinousMatchesEnabled -1", "trigger enter Arena/Goal1 Ball", "tick");
 		Assert.False (screen.CanShowRecording ());
-		TestHost.Run ("tick", "tick");
+		TestHost.Run ("tick");
 		Assert.Equal (new Vector2 (826 - 118, -2500 + 25), (Vector2)cam.transform.position);
 		TestHost.Run ("tick 10");
 		Assert.Equal (200f, cam.orthographicSize);
 		Assert.Equal (Vector2.zero, (Vector2)cam.transform.position);
 		Assert.True (screen.CanShowRecording ());
 
-		screen.FollowTransform (new GameObject ("Target").transform);
-		T ("Target").position = new Vector3 (40f, 30f, 0f);
-		TestHost.Run ("tick");
+		// The next round follows the ball again.
+		TestHost.Run ("call SceneManager FootballScene ReloadGameAfterGoal", "tick");
 		Assert.Equal (60f, cam.orthographicSize);
-		Assert.Equal (new Vector2 (40f, 30f), (Vector2)cam.transform.position);
+		Assert.Equal ((Vector2)T ("Ball").position, (Vector2)cam.transform.position);
 	}
 
 	[Fact]
