@@ -1,17 +1,24 @@
 // Places the effect components where the game uses them. Game scene: the props of the arena prefabs
 // (ice and a puck on the ice-hockey arenas, a fire by the city park's water, a windmill spinner on the
-// farm field, a planet turning at the moon base); the camera, crowd, big screen, goal texts and star
-// spinners are built by GameScene. Menu scene: the main menu's sliding panels, zooming logo, pulsing
-// play button and shaking missions button, the black layer filling the canvas, and in debug builds
-// PlayFab's UUnit test runner.
+// farm field, a planet turning at the moon base) and the sudden death water prefab, whose collider puts
+// the fire out; the camera, crowd, big screen, goal texts and star spinners are built by GameScene.
+// Menu scene: the main menu's sliding panels, zooming logo, pulsing play button and shaking missions
+// button, the black layer filling the canvas, and in debug builds PlayFab's UUnit test runner.
 using PlayFab.UUnit;
 using UnityEngine;
 
 public static class Effects
 {
-	/// <summary>Adds the props to the arena templates once (they are prefabs, kept across scenes).</summary>
+	/// <summary>
+	/// Registers the water prefab, and adds the props to the arena templates once (they are prefabs,
+	/// kept across scenes).
+	/// </summary>
 	public static void Arenas ()
 	{
+		GameObject water = EngineLoop.NewPrefab ("Water");
+		water.AddComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("Sprites/water");
+		water.AddComponent<BoxCollider2D> ();
+		EngineLoop.RegisterResource ("SuddenDeath/Water", water);
 		foreach (Arena arena in StaticDataObjects.Levels) {
 			if (arena.transform.Find ("Props") != null)
 				continue;

@@ -125,11 +125,9 @@ public class EffectsTests
 		Assert.NotEqual (frames [0], puck.sprite);
 
 		SpriteRenderer fire = Prop (113, "Fire").GetComponent<SpriteRenderer> ();
-		GameObject water = new GameObject ("Water", typeof (BoxCollider2D));
-		TestHost.Run ("tick", "trigger enter Fire(Clone) Water");
+		TestHost.Run ("tick", "trigger enter Fire(Clone) Ball");
 		Assert.Equal ("fire", fire.sprite.name);
-		water.layer = LayerMask.NameToLayer ("Water");
-		TestHost.Run ("trigger enter Fire(Clone) Water");
+		TestHost.Run ("trigger enter Fire(Clone) Arena/SuddenDeathWater");
 		Assert.Equal ("fire_out", fire.sprite.name);
 		Assert.False (fire.GetComponentInChildren<ParticleSystem> ().enableEmission);
 
