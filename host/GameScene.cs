@@ -25,6 +25,7 @@ public static class GameScene
 
 		GameObject ui = Ui.Obj (null, "GameUI", false);
 		ui.AddComponent<Canvas> ();
+		Ui.Add<FpsCounter> (ui.transform, "FpsCounter");
 		GameUI gameUI = ui.AddComponent<GameUI> ();
 		gameUI.panelFootballModeUI = ScorePanel (ui.transform);
 		gameUI.GoalMenu = GoalMenu (ui.transform);
