@@ -133,8 +133,10 @@ public static class Program
 		if (text != null)
 			line += " \"" + text.text + "\"";
 		Image image = t.GetComponent<Image> ();
-		if (image != null && image.sprite != null)
-			line += " [" + image.sprite.name + "]";
+		SpriteRenderer renderer = t.GetComponent<SpriteRenderer> ();
+		Sprite sprite = image != null ? image.sprite : renderer != null ? renderer.sprite : null;
+		if (sprite != null)
+			line += " [" + sprite.name + "]";
 		Button button = t.GetComponent<Button> ();
 		if (button != null)
 			line += button.interactable ? " (button)" : " (button, not interactable)";
