@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -105,7 +106,8 @@ public class CarSelectionTests
 		Assert.Equal ("New car!", Text (Pop + "DirectBuy/Title"));
 		Assert.Equal (2, Settings.p1Car);
 		Assert.Equal ("Police car", Text (S + "/NameBlue"));
-		Assert.Contains ("2", File.ReadAllText (Path.Combine (dir, "save.json")));
+		JsonElement saved = JsonDocument.Parse (File.ReadAllText (Path.Combine (dir, "save.json"))).RootElement;
+		Assert.Equal (new[] { 2, 5 }, saved.GetProperty ("openCarIds").EnumerateArray ().Select (id => id.GetInt32 ()).Order ());
 		Move ("CarsRed", 1);
 		Assert.Equal (2, Settings.p2Car);
 		TestHost.Run ("click " + Pop + "DirectBuy/Button2");

@@ -133,6 +133,7 @@ public class EffectsTests
 
 		Assert.Equal (90f, Prop (130, "Windmill").GetComponent<Rigidbody2D> ().angularVelocity);
 
+		UnityEngine.Random.InitState (1);
 		var planets = Enumerable.Range (0, 9).Select (i => Prop (88, "Planet").transform).ToList ();
 		TestHost.Run ("tick", "tick");
 		Assert.Equal (new[] { 10.0, 350 }, planets.Select (p => Math.Round (p.eulerAngles.z)).Distinct ().Order ());
