@@ -176,11 +176,9 @@ public class AdsHelper : SingletonBase<AdsHelper>
             _coinReward = coinAmount;
             _from = from;
             _currentAdRewardType = adRewardType;
-            // Muted before Show: a network may report the view (and RewardPlayer restore sound)
-            // before Show returns.
+            activeNetwork.Show();
             AudioManager.Instance.MuteFX();
             AudioManager.Instance.MuteMusic();
-            activeNetwork.Show();
         }
         else
         {

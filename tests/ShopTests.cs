@@ -53,6 +53,8 @@ public class ShopTests
 
 		PlayerData p = GameManager.Instance.PlayerData;
 		TestHost.Run ("click " + Content + "/IapButton(Clone)/Button");
+		Assert.Equal (new[] { true, true }, Muted ());
+		TestHost.Run ("tick");
 		Assert.Equal (40, p.coins);
 		Assert.True (Logged ("Ad Finished"));
 		Assert.Contains (AppsFlyer.Logged, e => e.name == "af_sports_ad_watched");
@@ -100,6 +102,7 @@ public class ShopTests
 				ads.IsAdReady ();
 				string output = Output (() => ads.ShowRewardedAd (Utils.AdRewardType.None, "Test"));
 				Assert.Equal (shows [cases [i, 2]], shows.Single (output.Contains));
+				EngineLoop.Frame (0f);
 			}
 			SetUnavailable (1, 2, 3, 4);
 			int events = Firebase.Analytics.FirebaseAnalytics.Logged.Count;
@@ -133,24 +136,29 @@ public class ShopTests
 
 		bool called = false;
 		ads.ShowRewardedAd (Utils.AdRewardType.Coins, "IAP Menu", 40, () => called = gm.PlayerData.coins == 40);
+		EngineLoop.Frame (0f);
 		Assert.True (called);
 		Assert.False (Logged ("select_content", "MatchRewardAd"));
 		gm.matchSettings.gameMode = Utils.GameMode.FootballMission;
 		ads.ShowRewardedAd (Utils.AdRewardType.Coins, "Mission Result", 25);
+		EngineLoop.Frame (0f);
 		Assert.True (Logged ("select_content", "ChallengeRewardAd"));
 		gm.matchSettings.gameMode = Utils.GameMode.Football;
 		ads.ShowRewardedAd (Utils.AdRewardType.Coins, "Match Result", 25);
+		EngineLoop.Frame (0f);
 		Assert.True (Logged ("select_content", "MatchRewardAd"));
 		Assert.Equal (90, gm.PlayerData.coins);
 
 		DateTime before = gm.PlayerData.resetAdSkip;
 		ads.ShowRewardedAd (Utils.AdRewardType.SkipMission, "Mission");
+		EngineLoop.Frame (0f);
 		Assert.True (gm.PlayerData.resetAdSkip > before);
 		Assert.Equal (90, gm.PlayerData.coins);
 
 		// Sound comes back only on the channels whose preference is on.
 		PlayerPrefs.SetInt ("SoundFXEnabled", -1);
 		ads.ShowRewardedAd (Utils.AdRewardType.None, "Test");
+		EngineLoop.Frame (0f);
 		Assert.Equal (new[] { false, true }, Muted ());
 	}
 

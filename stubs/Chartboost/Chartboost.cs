@@ -1,6 +1,6 @@
 // Stand-in for the Chartboost Unity plugin's ChartboostSDK.Chartboost (static API).
 // A rewarded video is ready at a location once cached there (unless a test sets Unavailable);
-// showing it spends the cached video and reports a completed view at once.
+// showing it spends the cached video and reports a completed view on the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -36,8 +36,10 @@ namespace ChartboostSDK
 			}
 			cached.Remove(location);
 			Debug.Log("Chartboost: showing rewarded video at " + location);
-			if (didCompleteRewardedVideo != null)
-				didCompleteRewardedVideo(location, 1);
+			EngineLoop.NextFrame(() => {
+				if (didCompleteRewardedVideo != null)
+					didCompleteRewardedVideo(location, 1);
+			});
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Google Mobile Ads Unity plugin's GoogleMobileAds.Api.RewardBasedVideoAd
 // (the shared rewarded-video singleton of plugins before v5). An ad is loaded once LoadAd has run
-// (unless a test sets Unavailable); Show spends it and reports OnAdRewarded, then OnAdClosed.
+// (unless a test sets Unavailable); Show spends it and on the next frame reports OnAdRewarded, then
+// OnAdClosed.
 using System;
 using UnityEngine;
 
@@ -47,10 +48,12 @@ namespace GoogleMobileAds.Api
 			}
 			loaded = false;
 			Debug.Log("AdMob: showing rewarded video");
-			if (OnAdRewarded != null)
-				OnAdRewarded(this, new Reward(1));
-			if (OnAdClosed != null)
-				OnAdClosed(this, EventArgs.Empty);
+			EngineLoop.NextFrame(() => {
+				if (OnAdRewarded != null)
+					OnAdRewarded(this, new Reward(1));
+				if (OnAdClosed != null)
+					OnAdClosed(this, EventArgs.Empty);
+			});
 		}
 	}
 }

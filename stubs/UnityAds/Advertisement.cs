@@ -1,6 +1,6 @@
 // Stand-in for the Unity Ads package (UnityEngine.Advertisements.Advertisement, 2.x/3.x API).
-// Treated as initialised: an ad is ready unless a test sets Unavailable. Show plays the ad at once
-// and reports a full view.
+// Treated as initialised: an ad is ready unless a test sets Unavailable. Show plays the ad and
+// reports a full view on the next frame, after Show has returned.
 namespace UnityEngine.Advertisements
 {
 	public static class Advertisement
@@ -19,7 +19,7 @@ namespace UnityEngine.Advertisements
 			ShowResult result = IsReady() ? ShowResult.Finished : ShowResult.Failed;
 			Debug.Log("Unity Ads: show " + (placementId ?? "default placement") + ": " + result);
 			if (showOptions != null && showOptions.resultCallback != null)
-				showOptions.resultCallback(result);
+				EngineLoop.NextFrame(() => showOptions.resultCallback(result));
 		}
 	}
 }

@@ -19,6 +19,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static string pendingScene;
         static float fixedAccumulator;
+        static List<Action> nextFrame = new List<Action>();
 
         internal class Invocation { public MonoBehaviour target; public string method; public float due; }
 
@@ -28,6 +29,8 @@ namespace UnityEngine
         public static GameObject NewPrefab(string name) => new GameObject(name, false, true);
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
         public static void RegisterResource(string path, Object asset) => Resources.registered[path] = asset;
+        /// Runs an action early in the next frame, as an SDK reports back on the main thread after the call that began it.
+        internal static void NextFrame(Action action) => nextFrame.Add(action);
         /// Delivers a message (e.g. OnTriggerEnter2D with a Collider2D) to every MonoBehaviour on target.
         public static void Send(GameObject target, string message, object arg)
         {
@@ -43,6 +46,9 @@ namespace UnityEngine
         {
             Time.Advance(dt);
             StartPending();
+            var due = nextFrame;
+            nextFrame = new List<Action>();
+            foreach (var action in due) action();
 
             float frameDelta = Time.deltaTime;
             fixedAccumulator += frameDelta;
@@ -122,7 +128,7 @@ namespace UnityEngine
         {
             foreach (var t in rootTransforms.ToList()) DestroyNow(t.gameObject);
             rootTransforms.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
-            pendingDestroy.Clear(); timedDestroy.Clear(); scenes.Clear();
+            pendingDestroy.Clear(); timedDestroy.Clear(); scenes.Clear(); nextFrame.Clear();
             pendingScene = null; fixedAccumulator = 0;
             Time.Reset(); PlayerPrefs.DeleteAll(); Resources.registered.Clear(); Resources.placeholders.Clear();
             Screen.width = 1280; Screen.height = 720;

@@ -1,6 +1,6 @@
 // Stand-in for the Vungle Unity plugin's static Vungle API (5.x style, no placement ids).
 // An ad is available once init has run (the SDK caches the next ad itself, so it stays available
-// after a play) unless a test sets Unavailable. A play reports a completed view at once.
+// after a play) unless a test sets Unavailable. A play reports a completed view on the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -34,7 +34,9 @@ public class Vungle
 		}
 		Debug.Log("Vungle: playing ad");
 		const double duration = 30;
-		if (onAdFinishedEvent != null)
-			onAdFinishedEvent(new AdFinishedEventArgs { TimeWatched = duration, TotalDuration = duration, IsCompletedView = true });
+		EngineLoop.NextFrame(() => {
+			if (onAdFinishedEvent != null)
+				onAdFinishedEvent(new AdFinishedEventArgs { TimeWatched = duration, TotalDuration = duration, IsCompletedView = true });
+		});
 	}
 }
