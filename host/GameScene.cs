@@ -184,8 +184,8 @@ public static class GameScene
 			}
 			drone.SetActive (false);
 		}
-		Ui.Btn (drones.Find ("RewardNormal"), "Collect", ui.hideRewardDronesAndShowEndGameMenu, "Collect");
-		Ui.Btn (drones.Find ("RewardBig"), "Watch", () => AdsHelper.Instance.ShowRewardedAd (Utils.AdRewardType.TwoVsTwo, "Game"), "2 vs 2");
+		Ui.Btn (drones.Find ("RewardNormal"), "Collect", ui.OnNormalReward, "Collect");
+		Ui.Btn (drones.Find ("RewardBig"), "Watch", ui.OnBigReward, "Watch an ad");
 		Ui.Btn (drones.Find ("IAP"), "Shop", ui.OnIAP, "Shop");
 		Ui.Btn (drones.Find ("Replay"), "Replay", () => Scene ().PlayReplay (), "Replay");
 		Ui.Btn (drones.Find ("Casino"), "Retry", () => Scene ().Retry (), "Retry");

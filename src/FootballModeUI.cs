@@ -236,6 +236,30 @@ public class FootballModeUI : MonoBehaviour
 		Destroy(_BobbleHead);
 	}
 
+	/// <summary>
+	/// The normal reward drone's button: pays its coins, then shows the end-of-match menu.
+	/// </summary>
+	public void OnNormalReward()
+	{
+		GameManager gman = SingletonBase<GameManager>.Instance;
+		gman.PlayerData.coins += Utils.GlobalConstants.NormalRewardAmount;
+		gman.GotIncomeFromSource(Utils.GlobalConstants.NormalRewardAmount, "match reward");
+		gman.SaveGame();
+		gman.AddCoins(Utils.GlobalConstants.NormalRewardAmount);
+		SingletonBase<AnalyticsManager>.Instance.LogEventCustom(gman.matchSettings.gameMode == Utils.GameMode.FootballMission
+			? AnalyticsManager.SportsCustomEventType.MissionModeNormalReward : AnalyticsManager.SportsCustomEventType.MatchModeNormalReward);
+		hideRewardDronesAndShowEndGameMenu();
+	}
+
+	/// <summary>
+	/// The big reward drone's button: its coins are paid for a watched ad, then the end-of-match
+	/// menu shows.
+	/// </summary>
+	public void OnBigReward()
+	{
+		SingletonBase<AdsHelper>.Instance.ShowRewardedAd(Utils.AdRewardType.Coins, "Match Result", Utils.GlobalConstants.BigRewardAmount, hideRewardDronesAndShowEndGameMenu);
+	}
+
 	public void OnIAP()
 	{
 

@@ -52,7 +52,10 @@ public class MatchTests
 		Assert.Contains (Firebase.Analytics.FirebaseAnalytics.Logged, e => e.name == "1p Soccer Completed" && e.parameters ["winner"] == "p1");
 		Assert.Contains (Firebase.Analytics.FirebaseAnalytics.Logged, e => e.name == "RoundTime");
 
-		TestHost.Run ("click GameUI/Drones/RewardNormal/Collect", "tick 1", "click GameUI/Drones/Casino/Retry", "tick 1");
+		TestHost.Run ("click GameUI/Drones/RewardNormal/Collect", "tick 1");
+		Assert.Equal (Utils.GlobalConstants.NormalRewardAmount, GameManager.Instance.PlayerData.coins);
+		Assert.Contains (Firebase.Analytics.FirebaseAnalytics.Logged, e => e.name == "select_content" && e.parameters ["item_id"] == "MatchReward");
+		TestHost.Run ("click GameUI/Drones/Casino/Retry", "tick 1");
 		Assert.Equal (0, GameManager.Instance.footballScore1);
 		Assert.False (Active (Panel + "/WinText"));
 		Assert.True (Active ("Ball"));

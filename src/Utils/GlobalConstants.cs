@@ -13,5 +13,8 @@ namespace Utils
 		public const float DefaultMaxWaterLevel = -60f;
 
 		public const int FBLikeRewardAmount = 50;
+		/// <summary>Coins of the end-of-match reward drones: the normal one, and the big one paid for watching an ad.</summary>
+		public const int NormalRewardAmount = 25;
+		public const int BigRewardAmount = 75;
 	}
 }
