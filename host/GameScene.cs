@@ -189,6 +189,8 @@ public static class GameScene
 		Ui.Btn (drones.Find ("IAP"), "Shop", ui.OnIAP, "Shop");
 		Ui.Btn (drones.Find ("Replay"), "Replay", () => Scene ().PlayReplay (), "Replay");
 		Ui.Btn (drones.Find ("Casino"), "Retry", () => Scene ().Retry (), "Retry");
+		Ui.Btn (drones.Find ("Casino"), "TwoVsTwo", parent.GetComponent<GameUI> ().AcceptTwoVsTwo, "2 vs 2");
+		Ui.Btn (drones.Find ("Casino"), "OneVsOne", parent.GetComponent<GameUI> ().DeclineTwoVsTwo, "No, 1 vs 1");
 		Ui.Btn (drones.Find ("Casino"), "Menu", () => Scene ().BackToMenu (), "Menu");
 		Ui.Btn (drones.Find ("LeagueStatus"), "Menu", () => Scene ().BackToMenu (), "Menu");
 		LeagueScreens.LeaguePanel (drones.Find ("LeagueStatus"));

@@ -71,10 +71,12 @@ public abstract class ClassicScene : BaseScene
 	/// <summary>
 	/// Loads the arena: the level of the match settings, or a random one for level 0 or an unknown
 	/// id; -2, -3 and -4 (set by challenges) pick a random football, ice hockey or american
-	/// football arena. Arenas with rotation mirroring are mirrored half of the time.
+	/// football arena. Arenas with rotation mirroring are mirrored half of the time. A match loaded
+	/// from the menu is one car a side.
 	/// </summary>
 	protected virtual void Initialize()
 	{
+		_gman.currentGameType = GameManager.GameType.OneVSOne;
 		int level = _gman.matchSettings.level;
 		Arena template = level > 0 ? _gman.GetLevel(level) : null;
 		if (template == null)
@@ -222,12 +224,13 @@ public abstract class ClassicScene : BaseScene
 	}
 
 	/// <summary>
-	/// Starts the game over from 0-0.
+	/// Starts the game over from 0-0, one car a side.
 	/// </summary>
 	public virtual void Retry()
 	{
 		_gman.footballScore1 = 0;
 		_gman.footballScore2 = 0;
+		_gman.currentGameType = GameManager.GameType.OneVSOne;
 
 		DroneMenuHandler drones = FindObjectOfType<DroneMenuHandler>();
 		if (drones != null)

@@ -62,4 +62,22 @@ public class GameUI : MonoBehaviour
 			scene.CreateCarDoubles();
 		}
 	}
+
+	/// <summary>
+	/// Accepts the 2 vs 2 offer: its ad plays, and the match is played again two cars a side once it
+	/// has been watched.
+	/// </summary>
+	public void AcceptTwoVsTwo()
+	{
+		AdsHelper.Instance.ShowRewardedAd(Utils.AdRewardType.TwoVsTwo, "Game");
+	}
+
+	/// <summary>
+	/// Declines the 2 vs 2 offer: the match is played again one car a side.
+	/// </summary>
+	public void DeclineTwoVsTwo()
+	{
+		AnalyticsManager.Instance.LogEventCustom(AnalyticsManager.SportsCustomEventType.TwoVsTwoDismissed);
+		StartTwoVsTwo(false);
+	}
 }
