@@ -72,26 +72,23 @@ public abstract class ClassicScene : BaseScene
 	/// Loads the arena: the level of the match settings, or a random one for level 0 or an unknown
 	/// id; -2, -3 and -4 (set by challenges) pick a random football, ice hockey or american
 	/// football arena. Arenas with rotation mirroring are mirrored half of the time. A match loaded
-	/// from the menu is one car a side.
+	/// from the menu is one car a side. Random arenas and cars (car 0) are drawn once, among those
+	/// the carousels list.
 	/// </summary>
 	protected virtual void Initialize()
 	{
 		_gman.currentGameType = GameManager.GameType.OneVSOne;
-		int level = _gman.matchSettings.level;
+		MatchSettings settings = _gman.matchSettings;
+		settings.p1Car = settings.p1Car != 0 ? settings.p1Car : Draw(StaticDataObjects.Cars, car => car.unlockedBy != Utils.UnlockedBy.None).id;
+		settings.p2Car = settings.p2Car != 0 ? settings.p2Car : Draw(StaticDataObjects.Cars, car => car.unlockedBy != Utils.UnlockedBy.None).id;
+		int level = settings.level;
 		Arena template = level > 0 ? _gman.GetLevel(level) : null;
 		if (template == null)
 		{
-			List<Arena> pool = new List<Arena>();
-			foreach (Arena arena in StaticDataObjects.Levels)
-			{
-				if (level > -2 || (level == -2 && arena.theme == Utils.LevelTheme.Football)
-					|| (level == -3 && arena.theme == Utils.LevelTheme.Icehockey)
-					|| (level == -4 && arena.theme == Utils.LevelTheme.AmericanFootball))
-				{
-					pool.Add(arena);
-				}
-			}
-			template = pool[Random.Range(0, pool.Count)];
+			template = Draw(StaticDataObjects.Levels, arena => arena.unlockedBy != Utils.UnlockedBy.None
+				&& (level > -2 || (level == -2 && arena.theme == Utils.LevelTheme.Football)
+				|| (level == -3 && arena.theme == Utils.LevelTheme.Icehockey)
+				|| (level == -4 && arena.theme == Utils.LevelTheme.AmericanFootball)));
 		}
 
 		LevelMirrored = Random.Range(0, 2) == 1;
@@ -112,6 +109,15 @@ public abstract class ClassicScene : BaseScene
 			AddArenaChild("Goal2", mapScript.SpawnPositionP1 + new Vector3(-100f, 0f, 0f)).AddComponent<GoalTrigger>().player = 2;
 			AddArenaChild("Bounds", mapScript.transform.position).AddComponent<OutOfBoundsTrigger>();
 		}
+	}
+
+	/// <summary>
+	/// One of the items that match, at random.
+	/// </summary>
+	static T Draw<T>(T[] items, Predicate<T> match)
+	{
+		T[] pool = Array.FindAll(items, match);
+		return pool[Random.Range(0, pool.Length)];
 	}
 
 	GameObject AddArenaChild(string childName, Vector3 position)
