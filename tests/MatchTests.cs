@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -59,6 +60,32 @@ public class MatchTests
 		Assert.Equal (0, GameManager.Instance.footballScore1);
 		Assert.False (Active (Panel + "/WinText"));
 		Assert.True (Active ("Ball"));
+	}
+
+	[Fact]
+	public void RandomCarsAndArenasAreListedOnesAndTwoVsTwoLastsOneMatch ()
+	{
+		TestHost.Start ();
+		MatchSettings settings = GameManager.Instance.matchSettings;
+		for (int i = 0; i < 30; i++) {
+			settings.p1Car = settings.p2Car = settings.level = 0;
+			SceneManager.LoadScene ("Game");
+			TestHost.Run ("tick");
+			Assert.Equal (GameManager.Instance.ActiveP1Car, TestHost.Find ("Car1").GetComponent<CarBehavior> ().id);
+			Assert.DoesNotContain (Object.FindObjectsOfType<CarBehavior> (), car => car.unlockedBy == Utils.UnlockedBy.None);
+			Assert.NotEqual (Utils.UnlockedBy.None, TestHost.Find ("Arena").GetComponent<Arena> ().unlockedBy);
+		}
+
+		System.Func<int> cars = () => Object.FindObjectsOfType<CarBehavior> ().Length;
+		TestHost.Run ("call GameUI GameUI AcceptTwoVsTwo", "tick", "trigger enter Arena/Goal1 Ball", "tick 6");
+		Assert.Equal (4, cars ());
+		TestHost.Run ("call GameUI GameUI DeclineTwoVsTwo", "tick", "trigger enter Arena/Goal1 Ball", "tick 6");
+		Assert.Equal (2, cars ());
+		Assert.Contains (Firebase.Analytics.FirebaseAnalytics.Logged, e => e.name == "select_content" && e.parameters ["item_id"] == "Dismissed");
+		TestHost.Run ("call GameUI GameUI AcceptTwoVsTwo", "tick", "call SceneManager FootballScene BackToMenu", "tick");
+		SceneManager.LoadScene ("Game");
+		TestHost.Run ("tick", "trigger enter Arena/Goal1 Ball", "tick 6");
+		Assert.Equal (2, cars ());
 	}
 
 	[Fact]
