@@ -1,14 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Match replays through Everyplay. Everyplay records nothing on this platform, so IsEnabled is
-/// false: the result screen offers the shop drone instead of the replay drone.
+/// Match replays through Everyplay. Replays are enabled when the PlayerPrefs key "EveryplayEnabled"
+/// is above 0, the rule the goal menu's replay button follows: then the result screen offers the
+/// replay drone, otherwise the shop drone.
 /// </summary>
 public class EveryplayManager
 {
 	public bool IsEnabled
 	{
-		get { return false; }
+		get { return PlayerPrefs.GetInt("EveryplayEnabled") > 0; }
 	}
 
 	public void StopRecording(float delay)
