@@ -179,15 +179,17 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void LabelsFollowLanguageWithArguments ()
+	public void LabelsFollowLanguageWithArgumentsAndTheLanguageLasts ()
 	{
-		TestHost.Start ();
+		string dir = TestHost.Start ();
 		LocalizedLabel label = Ui.Label (TestHost.Find (M).transform, "Season").gameObject.AddComponent<LocalizedLabel> ();
 		label.SetKey ("season_x", new[] { "7" });
 		TestHost.Run ("tick");
 		Assert.Equal ("Season 7", label.GetComponent<Text> ().text);
 		LocalizationManager.Instance.LoadLanguage (LocalizationManager.Instance.GetNextLanguage ());
 		Assert.Equal ("Saison 7", label.GetComponent<Text> ().text);
+		TestHost.Start (false, dir);
+		Assert.Equal ("German", LocalizationManager.Instance.GetCurrentLanguage ());
 
 		G.overrideMatchLength = 0;
 		Call ("IncreaseOverride");

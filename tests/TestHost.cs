@@ -7,13 +7,13 @@ using Xunit;
 
 public static class TestHost
 {
-	/// <summary>Empties the world, points the save at a new folder and loads "Menu" as the host does.</summary>
-	public static string Start (bool debug = false)
+	/// <summary>Empties the world, points the save at a new folder (or dir, for a restart) and loads "Menu" as the host does.</summary>
+	public static string Start (bool debug = false, string dir = null)
 	{
 		EngineLoop.Reset ();
 		Firebase.Analytics.FirebaseAnalytics.Logged.Clear ();
 		AppsFlyer.Logged.Clear ();
-		string dir = Path.Combine (Path.GetTempPath (), "game-test-" + Path.GetRandomFileName ());
+		dir = dir ?? Path.Combine (Path.GetTempPath (), "game-test-" + Path.GetRandomFileName ());
 		Directory.CreateDirectory (dir);
 		Application.persistentDataPath = dir;
 		Debug.isDebugBuild = debug;

@@ -130,7 +130,7 @@ namespace UnityEngine
             rootTransforms.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
             pendingDestroy.Clear(); timedDestroy.Clear(); scenes.Clear(); nextFrame.Clear();
             pendingScene = null; fixedAccumulator = 0;
-            Time.Reset(); PlayerPrefs.DeleteAll(); Resources.registered.Clear(); Resources.placeholders.Clear();
+            Time.Reset(); Resources.registered.Clear(); Resources.placeholders.Clear();
             Screen.width = 1280; Screen.height = 720;
             Debug.isDebugBuild = false; Random.Reset();
             Application.quitRequested = false; Application.targetFrameRate = -1;

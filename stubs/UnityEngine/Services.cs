@@ -58,19 +58,47 @@ namespace UnityEngine
         public static int height { get; set; } = 720;
     }
 
+    /// Kept in PlayerPrefs.json under Application.persistentDataPath, as Unity keeps them on the device:
+    /// read on the first use after that folder is set, written on each change.
     public class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static void SetInt(string key, int value) => values[key] = value;
-        public static void SetFloat(string key, float value) => values[key] = value;
-        public static void SetString(string key, string value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
-        public static void DeleteAll() => values.Clear();
-        public static void Save() { }
+        /// The file's form: the values by type.
+        class Values
+        {
+            public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
+            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
+            public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
+        }
+        static Values values;
+        static string loadedFrom;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+        static Values Current
+        {
+            get
+            {
+                if (loadedFrom != FilePath)
+                {
+                    loadedFrom = FilePath;
+                    values = File.Exists(FilePath) ? System.Text.Json.JsonSerializer.Deserialize<Values>(File.ReadAllText(FilePath)) : new Values();
+                }
+                return values;
+            }
+        }
+        public static int GetInt(string key, int defaultValue = 0) => Current.ints.TryGetValue(key, out var i) ? i : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => Current.floats.TryGetValue(key, out var f) ? f : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Current.strings.TryGetValue(key, out var s) ? s : defaultValue;
+        public static void SetInt(string key, int value) { Remove(key); Current.ints[key] = value; Save(); }
+        public static void SetFloat(string key, float value) { Remove(key); Current.floats[key] = value; Save(); }
+        public static void SetString(string key, string value) { Remove(key); Current.strings[key] = value; Save(); }
+        public static bool HasKey(string key) => Current.ints.ContainsKey(key) || Current.floats.ContainsKey(key) || Current.strings.ContainsKey(key);
+        public static void DeleteKey(string key) { Remove(key); Save(); }
+        public static void DeleteAll() { loadedFrom = FilePath; values = new Values(); Save(); }
+        public static void Save()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath, System.Text.Json.JsonSerializer.Serialize(Current));
+        }
+        static void Remove(string key) { Current.ints.Remove(key); Current.floats.Remove(key); Current.strings.Remove(key); }
     }
 
     public class TextAsset : Object
