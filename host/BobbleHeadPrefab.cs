@@ -11,6 +11,7 @@ public static class BobbleHeadPrefab
 		root.AddComponent<RectTransform> ();
 		root.AddComponent<Animator> ();
 		SportsBobbleHeadManager manager = root.AddComponent<SportsBobbleHeadManager> ();
+		root.AddComponent<EntryClipEvent> ();
 
 		Transform graphics = Ui.Obj (root.transform, "BobbleHeadGraphics").transform;
 		manager.Graphics = graphics.gameObject;
@@ -66,5 +67,25 @@ public static class BobbleHeadPrefab
 		Button button = Ui.Btn (parent, name);
 		button.gameObject.SetActive (false);
 		return button;
+	}
+
+	/// <summary>
+	/// The entry clip's animation event, which the Animator stand-in does not play: once "State"
+	/// becomes 1, the clip runs for its length and then calls ShowBubble (1).
+	/// </summary>
+	class EntryClipEvent : MonoBehaviour
+	{
+		const float ClipLength = 1f;
+		float _eventAt = -1f;
+
+		void Update ()
+		{
+			if (GetComponent<Animator> ().GetInteger ("State") != 1)
+				_eventAt = -1f;
+			else if (_eventAt < 0f)
+				_eventAt = Time.time + ClipLength;
+			else if (Time.time >= _eventAt)
+				GetComponent<SportsBobbleHeadManager> ().ShowBubble (1);
+		}
 	}
 }

@@ -40,12 +40,12 @@ public class BobbleHeadTests
 		data.coins = 500;
 		data.gamePhase = 3;
 		UnityEngine.SceneManagement.SceneManager.LoadScene ("Menu");
-		TestHost.Run ("tick 1");
+		TestHost.Run ("tick 0.5");
 		Assert.False (TestHost.Find (Main + "/Logo").activeSelf);
 		SportsBobbleHeadManager bh = TestHost.Find (BH).GetComponent<SportsBobbleHeadManager> ();
 		Assert.False (bh.Bubble.gameObject.activeSelf);
 
-		TestHost.Run ("call " + BH + " SportsBobbleHeadManager ShowBubble 1", "tick");
+		TestHost.Run ("tick 1");
 		Assert.True (bh.Bubble.gameObject.activeSelf);
 		Assert.Equal (2, bh.GetComponent<Animator> ().GetInteger ("State"));
 		Assert.Equal (LocalizationManager.Instance.GetString ("spend_coins_to_win_new_content"), bh.Bubble.Text1.text);
@@ -166,10 +166,7 @@ public class BobbleHeadTests
 		for (int goal = 0; goal < 3; goal++)
 			TestHost.Run ("trigger enter Arena/Goal1 Ball", "tick 8");
 		SportsBobbleHeadManager bh = TestHost.Find ("GameUI/FootballModeUI/BobbleHead(Clone)").GetComponent<SportsBobbleHeadManager> ();
-		Assert.Equal (1, bh.GetComponent<Animator> ().GetInteger ("State"));
-		Assert.False (bh.Bubble.gameObject.activeSelf);
-		bh.ShowBubble (1);
-		EngineLoop.Frame (1f / 60f);
+		Assert.Equal (2, bh.GetComponent<Animator> ().GetInteger ("State"));
 		SportsBobbleHeadBubble bubble = bh.Bubble;
 		Assert.True (bubble.RewardBubbleIpad.activeSelf);
 		Assert.False (bubble.RewardBubble.activeSelf || bubble.NormalBubble.activeSelf);
