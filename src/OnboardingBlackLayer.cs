@@ -83,7 +83,8 @@ public class OnboardingBlackLayer : MonoBehaviour
 			_previousOrder.Remove(obj);
 			if (previous == null)
 			{
-				Destroy(canvas);
+				// At once, so that a SetSorting in the same frame adds a Canvas of its own.
+				DestroyImmediate(canvas);
 			}
 			else
 			{
