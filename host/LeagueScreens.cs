@@ -51,6 +51,8 @@ public static class LeagueScreens
 		GameObject black = handler.GetComponent<MenuHandler> ().BlackLayer;
 		if (black.GetComponent<OnboardingBlackLayer> () == null)
 			black.AddComponent<OnboardingBlackLayer> ();
+		// The OK button is drawn above the layer from the walkthrough's first step.
+		black.GetComponent<OnboardingBlackLayer> ().onboardingPhase4ActiveObjects [0] = menu.OnBoardingOKButton.gameObject;
 		menu.BlackScreen = black;
 
 		menu.LeaguePopUp = Ui.Img (t, "LeaguePopUp").gameObject;

@@ -33,15 +33,9 @@ public static class MenuScene
 		GameObject main = Ui.Obj (handler, "Main", false);
 		MainMenu menu = main.AddComponent<MainMenu> ();
 		Transform t = main.transform;
-		menu.logo = Ui.Img (t, "Logo", "logo").gameObject;
-		menu.singlePlayerButton = Ui.Btn (t, "PlayButton", menu.OnClick1P, "play").gameObject;
-		menu.missionsButton = Ui.Btn (t, "MissionsButton", menu.OnClickMissions, "missions").gameObject;
-		Button coins = Ui.Btn (t, "CoinButton", menu.IAPOnClick);
-		menu.coinButton = coins.gameObject;
-		Target (coins, Utils.Menus.IAPShop, false);
+		// In drawing order: the black screen of the first onboarding phases covers the buttons before
+		// it; the logo, play and coins are drawn above it.
 		Target (Ui.Btn (t, "BackButton"), Utils.Menus.Main, true);
-		Ui.Add<CoinCounterAnimation> (coins.transform, "CoinMeter").gameObject.AddComponent<Text> ();
-		Ui.Add<ParticleAttraction> (coins.transform, "FlyingCoins");
 		menu.socialMediaDropDownButton = Ui.Btn (t, "SocialMedia").gameObject;
 		menu.buttonOptions = Ui.Btn (t, "Options").gameObject;
 		menu.slidingPanel = Ui.Obj (t, "SlidingPanel");
@@ -51,13 +45,23 @@ public static class MenuScene
 		Ui.Add<LocalizedText> (like.transform, "Text").gameObject.AddComponent<LocalizedLabel> ().localizationKey = "like_us_on_facebook";
 		Ui.Btn (panel, "MoreGamesButton", menu.OnClickMoreGames);
 		Ui.Btn (panel, "EveryplayButton", menu.OnClickEveryplay);
-		menu.blackSreen = Ui.Img (t, "BlackScreen").gameObject;
 		menu.animatedFromBottom = Ui.Add<RectTransform> (t, "AnimatedFromBottom");
 		Ui.Btn (menu.animatedFromBottom, "TwoPlayerButton", menu.OnClick2P, "2P");
 		Ui.Btn (menu.animatedFromBottom, "MultiplayerButton", menu.OnClickMultiplayer, "multiplayer");
 		Ui.Btn (menu.animatedFromBottom, "SuperstarStadiumButton", menu.OnClickSuperstarStadium, "superstar");
 		Ui.Add<RectTransform> (t, "AnimatedFromRight");
 		menu.achievementButton = Ui.Btn (t, "AchievementButton", menu.OnClickAchievements);
+		menu.missionsButton = Ui.Btn (t, "MissionsButton", menu.OnClickMissions, "missions").gameObject;
+		Image black = Ui.Img (t, "BlackScreen");
+		black.rectTransform.sizeDelta = new Vector2 (1280, 720);
+		menu.blackSreen = black.gameObject;
+		menu.logo = Ui.Img (t, "Logo", "logo").gameObject;
+		menu.singlePlayerButton = Ui.Btn (t, "PlayButton", menu.OnClick1P, "play").gameObject;
+		Button coins = Ui.Btn (t, "CoinButton", menu.IAPOnClick);
+		menu.coinButton = coins.gameObject;
+		Target (coins, Utils.Menus.IAPShop, false);
+		Ui.Add<CoinCounterAnimation> (coins.transform, "CoinMeter").gameObject.AddComponent<Text> ();
+		Ui.Add<ParticleAttraction> (coins.transform, "FlyingCoins");
 
 		// The testing panel prefab: the language line and one button per debug handler.
 		GameObject testing = EngineLoop.NewPrefab ("TestingMenu");

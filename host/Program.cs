@@ -105,11 +105,28 @@ public static class Program
 	static void Click (GameObject go)
 	{
 		Button button = go.GetComponent<Button> ();
-		if (button == null || !go.activeInHierarchy || !button.interactable) {
+		if (button == null || !go.activeInHierarchy || !button.interactable || Covered (go.transform)) {
 			Console.WriteLine ("Not clickable: " + go.name);
 			return;
 		}
 		button.onClick.Invoke ();
+	}
+
+	/// <summary>
+	/// True when an active image that fills the button's canvas is drawn above the button (under a
+	/// Canvas of a higher sorting order, or later in the hierarchy): Unity's event system gives the
+	/// click to that image. The host lays nothing else out, so smaller images cover nothing.
+	/// </summary>
+	static bool Covered (Transform button)
+	{
+		RectTransform screen = button.root.GetComponent<RectTransform> ();
+		if (button.root.GetComponent<Canvas> () == null || screen == null)
+			return false;
+		Transform[] order = button.root.GetComponentsInChildren<Transform> ();
+		Func<Transform, (int, int)> depth = t => (t.GetComponentInParent<Canvas> ().sortingOrder, Array.IndexOf (order, t));
+		return button.root.GetComponentsInChildren<Image> ().Except (button.GetComponentsInChildren<Image> ()).Any (i =>
+			i.rectTransform.sizeDelta.x >= screen.sizeDelta.x && i.rectTransform.sizeDelta.y >= screen.sizeDelta.y
+			&& depth (i.transform).CompareTo (depth (button)) > 0);
 	}
 
 	static void Call (GameObject go, string component, string method, string[] args)

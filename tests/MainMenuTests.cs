@@ -26,6 +26,8 @@ public class MainMenuTests
 		Assert.True (On (M + "/Logo") && On (M + "/PlayButton"));
 		Assert.False (On (M + "/CoinButton") || On (M + "/MissionsButton"));
 		Assert.Equal (0f, TestHost.Find (M + "/PlayButton").transform.localPosition.x);
+		TestHost.Run ("click " + M + "/AnimatedFromBottom/TwoPlayerButton", "tick 0.5");
+		Assert.Equal ("Main", TestHost.Find ("Canvas/MenuHandler").GetComponent<MenuHandler> ().GetCurrentMenu ().name);
 		TestHost.Run ("click " + M + "/PlayButton", "tick", "tick");
 		MatchSettings s = G.matchSettings;
 		Assert.NotNull (TestHost.Find ("GameUI"));
@@ -56,6 +58,8 @@ public class MainMenuTests
 	public void BackAsksBeforeQuittingAndUpdateIsOfferedOnce ()
 	{
 		TestHost.Start ();
+		D.gamePhase = 3;
+		Reload ();
 		TestHost.Run ("click " + M + "/BackButton");
 		Assert.Equal (Str ("prompt_exit"), Txt (P + "NoCoins/Title"));
 		Assert.Equal ("button_quit_up", TestHost.Find (P + "NoCoins/Button2").GetComponent<Image> ().sprite.name);
@@ -77,6 +81,8 @@ public class MainMenuTests
 	public void FacebookLikePaysOnceAndSignInIsRefused ()
 	{
 		string dir = TestHost.Start ();
+		D.gamePhase = 3;
+		Reload ();
 		TestHost.Run ("click " + M + "/SlidingPanel/FacebookLikeButton", "click " + M + "/SlidingPanel/FacebookLikeButton");
 		Assert.Equal (GlobalConstants.FBLikeRewardAmount, D.coins);
 		Assert.Contains ("\"fbLikeRewardReclaimed\": true", File.ReadAllText (Path.Combine (dir, GameManager.SaveFileName)));
