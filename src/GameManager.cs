@@ -10,7 +10,8 @@ using Utils;
 /// <summary>
 /// Holds the game's state across scenes: the player's saved data, the next match's settings, the
 /// score of the match running, the daily sports challenge, and the game's services. It loads the
-/// save (save.json under Application.persistentDataPath) when it wakes and writes it on SaveGame.
+/// save (save.json under Application.persistentDataPath) and asks the game's server when it wakes,
+/// and writes the save on SaveGame.
 /// </summary>
 public class GameManager : SingletonBase<GameManager>
 {
@@ -84,6 +85,7 @@ public class GameManager : SingletonBase<GameManager>
 		AppsflyerManager = new AppsflyerManager();
 		AchievementManager = new AchievementManager();
 		LoadGame();
+		PlayfabManager.AskServer(daStoreInfo);
 	}
 
 	static string SavePath

@@ -57,7 +57,7 @@ public class MainMenuTests
 	[Fact]
 	public void BackAsksBeforeQuittingAndUpdateIsOfferedOnce ()
 	{
-		TestHost.Start ();
+		string dir = TestHost.Start ();
 		D.gamePhase = 3;
 		Reload ();
 		TestHost.Run ("click " + M + "/BackButton");
@@ -68,9 +68,8 @@ public class MainMenuTests
 		TestHost.Run ("call " + M + " MainMenu TransitionToPreviousScreen", "click " + P + "NoCoins/Button2");
 		Assert.True (Application.quitRequested);
 
-		G.daStoreInfo.updateAvailable = true;
-		G.daStoreInfo.currentStoreVersion = "1.3";
-		Reload ();
+		File.WriteAllText (Path.Combine (dir, "server.json"), "{\"currentStoreVersion\": \"1.3\"}");
+		TestHost.Start (false, dir);
 		Assert.Equal ("1.0 → 1.3", Txt (P + "UpdateAvailable/Description"));
 		Assert.True (On (P + "UpdateAvailable/Button2"));
 		Reload ();
