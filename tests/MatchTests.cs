@@ -89,6 +89,18 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void EndDronesOfferTheReplayWhenEveryplayIsEnabled ()
+	{
+		StartMatch ("pref EveryplayEnabled 1");
+		GameManager.Instance.PlayerData.gamePhase = 3;
+		for (int goal = 0; goal < 3; goal++)
+			TestHost.Run ("trigger enter Arena/Goal1 Ball", "tick 6");
+		TestHost.Run ("click GameUI/Drones/RewardNormal/Collect", "tick 1");
+		Assert.True (Active ("GameUI/Drones/Replay"));
+		Assert.False (Active ("GameUI/Drones/IAP"));
+	}
+
+	[Fact]
 	public void StarSlotsFollowMatchLengthAndItsLastGoalEndsTheMatch ()
 	{
 		TestHost.Start ();
