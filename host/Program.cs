@@ -63,7 +63,12 @@ public static class Program
 				break;
 			case "trigger":
 				string message = w [1] == "enter" ? "OnTriggerEnter2D" : w [1] == "stay" ? "OnTriggerStay2D" : "OnTriggerExit2D";
-				EngineLoop.Send (Find (w [2]), message, Find (w [3]).GetComponent<Collider2D> ());
+				GameObject target = Find (w [2]), other = Find (w [3]);
+				// Unity's physics sends no trigger message to or from an inactive object.
+				if (!target.activeInHierarchy || !other.activeInHierarchy)
+					Console.WriteLine ("Not active: " + (target.activeInHierarchy ? other : target).name);
+				else
+					EngineLoop.Send (target, message, other.GetComponent<Collider2D> ());
 				break;
 			case "pref":
 				PlayerPrefs.SetInt (w [1], int.Parse (w [2]));

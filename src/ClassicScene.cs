@@ -158,7 +158,11 @@ public abstract class ClassicScene : BaseScene
 			RoundOver();
 			return;
 		}
-		_bgScreen.FollowTransform(_scoreCounter.ball.transform);
+		// A replay plays to its end before the screen follows the ball again.
+		if (_bgScreen.CanShowRecording())
+		{
+			_bgScreen.FollowTransform(_scoreCounter.ball.transform);
+		}
 
 		if (_scoreCounter.useSuddenDeath)
 		{

@@ -1,9 +1,11 @@
 using System.Collections;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A menu drone: a panel that flies down into its place (Enter) and flies off sideways, toward
-/// hideDirection, when hidden (Exit), after which it is deactivated.
+/// hideDirection, when hidden (Exit), after which it is deactivated. Its buttons take no press
+/// while it flies off, and take presses again once it has entered.
 /// </summary>
 public class DroneMenuItem : MonoBehaviour
 {
@@ -40,6 +42,7 @@ public class DroneMenuItem : MonoBehaviour
 			return;
 		}
 		StopFlight();
+		MakeButtonsInteractable(false);
 		Vector3 target = transform.localPosition;
 		target.x += hideDirection == Direction.Left ? -FlyDistance : FlyDistance;
 		_flight = StartCoroutine(Fly(target, true));
@@ -65,6 +68,18 @@ public class DroneMenuItem : MonoBehaviour
 		if (deactivateAtEnd)
 		{
 			gameObject.SetActive(false);
+		}
+		else
+		{
+			MakeButtonsInteractable(true);
+		}
+	}
+
+	void MakeButtonsInteractable(bool isInteractable)
+	{
+		foreach (Button button in GetComponentsInChildren<Button>(true))
+		{
+			button.interactable = isInteractable;
 		}
 	}
 }

@@ -302,7 +302,7 @@ public class GameManager : SingletonBase<GameManager>
 	public void RemoveAdSkip()
 	{
 		PlayerData.resetAdSkip = GetServerOrDeviceTime().AddHours(AdSkipCooldownHours);
-		AnalyticsManager.Instance.LogEventCustom(AnalyticsManager.SportsCustomEventType.MissionSkipped);
+		AnalyticsManager.Instance.LogEventCustom(AnalyticsManager.SportsCustomEventType.MissionSkipped, -1, -1, PlayerData.currentSportsChallenge.titleKey);
 		UpdateDailySportsChallenge(true);
 	}
 

@@ -80,17 +80,15 @@ public class EffectsTests
 		Assert.Equal ((Vector2)T ("Ball").position, (Vector2)cam.transform.position);
 
 		// A goal plays the recording back: 301 frames recorded, cell 0 was written over, cell 1 holds the oldest.
-		TestHost.Run ("tick", "tick", "pref ContinousMatchesEnabled -1", "trigger enter Arena/Goal1 Ball", "tick");
+		// The next round starts meanwhile; the screen follows the ball again only after the replay's last frame.
+		TestHost.Run ("tick", "tick", "trigger enter Arena/Goal1 Ball", "tick");
 		Assert.False (screen.CanShowRecording ());
 		TestHost.Run ("tick");
 		Assert.Equal (new Vector2 (826 - 118, -2500 + 25), (Vector2)cam.transform.position);
-		TestHost.Run ("tick 10");
-		Assert.Equal (200f, cam.orthographicSize);
-		Assert.Equal (Vector2.zero, (Vector2)cam.transform.position);
-		Assert.True (screen.CanShowRecording ());
-
-		// The next round follows the ball again.
-		TestHost.Run ("call SceneManager FootballScene ReloadGameAfterGoal", "tick");
+		TestHost.Run ("tick 9.9");
+		Assert.True (T ("Ball").gameObject.activeSelf);
+		Assert.False (screen.CanShowRecording ());
+		TestHost.Run ("tick 0.1");
 		Assert.Equal (60f, cam.orthographicSize);
 		Assert.Equal ((Vector2)T ("Ball").position, (Vector2)cam.transform.position);
 	}
@@ -124,10 +122,12 @@ public class EffectsTests
 		TestHost.Run ("tick 0.1");
 		Assert.NotEqual (frames [0], puck.sprite);
 
-		SpriteRenderer fire = Prop (113, "Fire").GetComponent<SpriteRenderer> ();
-		TestHost.Run ("tick", "trigger enter Fire(Clone) Ball");
+		// City park's fire goes out when the sudden death water has risen.
+		Match (113);
+		SpriteRenderer fire = Get<SpriteRenderer> ("Arena/Props/Fire");
+		TestHost.Run ("trigger enter Arena/Props/Fire Ball");
 		Assert.Equal ("fire", fire.sprite.name);
-		TestHost.Run ("trigger enter Fire(Clone) Arena/SuddenDeathWater");
+		TestHost.Run ("tick 11", "trigger enter Arena/Props/Fire Arena/SuddenDeathWater");
 		Assert.Equal ("fire_out", fire.sprite.name);
 		Assert.False (fire.GetComponentInChildren<ParticleSystem> ().enableEmission);
 

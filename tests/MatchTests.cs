@@ -53,7 +53,8 @@ public class MatchTests
 		Assert.Contains (Firebase.Analytics.FirebaseAnalytics.Logged, e => e.name == "1p Soccer Completed" && e.parameters ["winner"] == "p1");
 		Assert.Contains (Firebase.Analytics.FirebaseAnalytics.Logged, e => e.name == "RoundTime");
 
-		TestHost.Run ("click GameUI/Drones/RewardNormal/Collect", "tick 1");
+		// The reward drones take no press once one has been pressed.
+		TestHost.Run ("click GameUI/Drones/RewardNormal/Collect", "click GameUI/Drones/RewardBig/Watch", "tick 0.1", "click GameUI/Drones/RewardNormal/Collect", "tick 1");
 		Assert.Equal (Utils.GlobalConstants.NormalRewardAmount, GameManager.Instance.PlayerData.coins);
 		Assert.Contains (Firebase.Analytics.FirebaseAnalytics.Logged, e => e.name == "select_content" && e.parameters ["item_id"] == "MatchReward");
 		TestHost.Run ("click GameUI/Drones/Casino/Retry", "tick 1");

@@ -101,6 +101,7 @@ public class MissionTests
 		Assert.False (Active (Screen + "/PlayButton"));
 		TestHost.Run ("click " + Screen + "/AdSkipButton", "tick", "tick");
 		Assert.False (p.waitingForNewLevel);
+		Assert.Contains (Firebase.Analytics.FirebaseAnalytics.Logged, e => e.name == "select_content" && e.parameters ["item_id"] == "red_rival_title");
 		Assert.True (Active (Screen + "/PlayButton"));
 		Assert.False (Active (Screen + "/AdSkipButton"));
 
