@@ -142,6 +142,10 @@ public class AdsHelper : SingletonBase<AdsHelper>
         // IsAdReady also sets activeNetwork, so it has to run right before Show.
         if (IsAdReady())
         {
+            // A plain ad carries no reward, so the context of an earlier rewarded ad is cleared.
+            _del = null;
+            _from = string.Empty;
+            _currentAdRewardType = Utils.AdRewardType.None;
             activeNetwork.Show();
             // Audio stays muted until RewardPlayer runs.
             AudioManager.Instance.MuteFX();

@@ -229,8 +229,8 @@ public partial class CarScrollView : ScrollViewBehavior, ScrollViewBehavior.List
                             },
                             () =>
                             {
-                                // A failed purchase still restyles the popup as a confirmation and
-                                // still asks the other carousel to refresh.
+                                // A failed purchase leaves the popup as it is; only a bought car
+                                // restyles it as a confirmation and refreshes the other carousel.
                                 var success = GameManager.Instance.BuyCharacter(sItem.objectId);
                                 if (success)
                                 {
@@ -255,6 +255,10 @@ public partial class CarScrollView : ScrollViewBehavior, ScrollViewBehavior.List
                                     }
 
                                     GoToItem(index, true);
+                                }
+                                else
+                                {
+                                    return;
                                 }
 
                                 pop.titleObj.GetComponent<Text>().text = LocalizationManager.Instance.GetString("new_character");

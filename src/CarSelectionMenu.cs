@@ -103,16 +103,19 @@ public class CarSelectionMenu : MenuScreenBase
         // The arena on entry is remembered so Update can tell when the player has moved off it.
         selectedItem = scrollViewArenas.GetComponent<ArenaScrollView>().CurrentItem;
 
-        // The listener is added on every entry in phase 3 and is never removed. Re-entering stacks
-        // more copies, and each one sets the phase to 4 again.
-        RightArrowForLevels.onClick.AddListener(() => {   
+        // The listener is added on every entry in phase 3 and removes itself when it runs, so a
+        // later press of the arrow leaves the phase alone.
+        UnityEngine.Events.UnityAction onRightArrow = null;
+        onRightArrow = () => {   
           SingletonBase<GameManager>.Instance.PlayerData.gamePhase = 4;
           if(!LeftArrowForLevels.IsInteractable())
             LeftArrowForLevels.interactable = true;
           SportsTypePopUp.SetActive(false);
           scrollViewCarsBlue.GetComponent<CarScrollView>().touchEnabled = true;
           scrollViewCarsRed.GetComponent<CarScrollView>().touchEnabled = true;
-        });
+          RightArrowForLevels.onClick.RemoveListener(onRightArrow);
+        };
+        RightArrowForLevels.onClick.AddListener(onRightArrow);
 
       } else {
         SportsTypePopUp.SetActive(false);
@@ -290,7 +293,7 @@ public class CarSelectionMenu : MenuScreenBase
       chooseHelmetButton.GetComponent<SoundButton>().spriteState = spriteState;
       chooseHelmetButton.GetComponent<Image>().sprite = helmetUpImage;
       scrollViewCarsBlue.SetActive(true);
-      scrollViewCarsRed.SetActive(true);
+      scrollViewCarsRed.SetActive(!_gman.matchSettings.p2AIOn);
     } else {
       var spriteState = chooseHelmetButton.GetComponent<SoundButton>().spriteState;
       spriteState.pressedSprite = carDownImage;

@@ -30,10 +30,9 @@ public class CarSelectionScrollViewItem : ScrollViewItem {
 
   private void Update() {
     if (rotate) {
-      // Dividing by timeScale keeps the animation rate steady when game time is scaled. For
-      // example, with timeScale 0.5 each frame still lasts 0.5 real seconds. At timeScale 0 the
-      // timer becomes infinite or NaN.
-      _timer += Time.deltaTime / Time.timeScale;
+      // Unscaled time keeps the animation rate steady when game time is scaled or paused. For
+      // example, with timeScale 0.5 each frame still lasts 0.5 real seconds.
+      _timer += Time.unscaledDeltaTime;
       if (_timer >= _rotateInterval) {
         _timer = 0.0f;
 

@@ -21,12 +21,12 @@ public class ChildOpacity : MonoBehaviour
                 _childRenderers.Add(renderer);
             }
         }
-        _opacity = 1;
+        SetOpacity(_opacity);
     }
 
     /// <summary>
-    /// Only alpha changes, so each child's tint is kept. Calls before Start update the stored value
-    /// but touch no sprite.
+    /// Only alpha changes, so each child's tint is kept. Calls before Start update the stored value,
+    /// which Start then applies to the children.
     /// </summary>
     public void SetOpacity(float newOpacity)
     {

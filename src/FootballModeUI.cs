@@ -596,15 +596,15 @@ public class FootballModeUI : MonoBehaviour
 		// The score text hides 2.25 s after every score, win or not.
 		Invoke("HideScoreText", 2.25f);
 		
-		// The spinner flashes only on non-winning goals and is skipped at quality level 0. Unlike
-		// the star code above, the index here is not range-checked.
+		// The spinner flashes only on non-winning goals that fill a star, and is skipped at quality
+		// level 0.
 		if (!playerWon)
 		{
 			if (player == 1)
 			{
 				int starIndex = !NetworkServer.active && NetworkClient.active ? p1BlancStars.Length - 1 - index : index;
 
-				if (SingletonBase<QualitySettingsManager>.Instance.GetQualityLevel() != 0)
+				if (index < p1ScoreStars.Length && SingletonBase<QualitySettingsManager>.Instance.GetQualityLevel() != 0)
 				{
 					ShowSpinnerAtPosition(blueSpinner, p1ScoreStars[starIndex].transform.position);
 				}
@@ -612,7 +612,7 @@ public class FootballModeUI : MonoBehaviour
 			else if (player == 2)
 			{
 				int starIndex = !NetworkServer.active && NetworkClient.active ? index : p2BlancStars.Length - 1 - index;
-				if (SingletonBase<QualitySettingsManager>.Instance.GetQualityLevel() != 0)
+				if (index < p2ScoreStars.Length && SingletonBase<QualitySettingsManager>.Instance.GetQualityLevel() != 0)
 				{
 					ShowSpinnerAtPosition(redSpinner, p2ScoreStars[starIndex].transform.position);
 				}

@@ -28,6 +28,7 @@ public class FpsCounter : MonoBehaviour
     void Start()
     {
         label = GetComponent<Text>();
+        previousMeasureTime = Time.realtimeSinceStartup;
 		
 		if (measureInterval <= 0f)
 		{

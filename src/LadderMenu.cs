@@ -166,7 +166,7 @@ public class LadderMenu : MenuScreenBase
 			}
 			else
 			{
-				return LocalizationManager.Instance.GetString("ends_in") + " " + ts.Minutes.ToString() + LocalizationManager.Instance.GetString("minutes");
+				return LocalizationManager.Instance.GetString("ends_in") + " " + ts.Minutes.ToString() + " " + LocalizationManager.Instance.GetString("minutes");
 			}
 		}
 

@@ -200,6 +200,10 @@ public class LadderScrollView : ScrollRect
 
     public void Clear()
     {
+        // The walkthrough bubbles may hang under the cars; they go back beside the view first so
+        // that they outlast them.
+        OnBoardingBubble1.transform.SetParent(transform.parent);
+        OnBoardingBubble2.transform.SetParent(transform.parent);
         foreach (GameObject gameObject in RedRivals)
         {
             GameObject.Destroy(gameObject);
@@ -301,7 +305,8 @@ public class LadderScrollView : ScrollRect
 
             // Two-step walkthrough. The first OK moves the highlight and bubble to the first rival
             // and scrolls there. The handler then swaps itself for a second one that ends the
-            // walkthrough and saves the flag.
+            // walkthrough and saves the flag. Steps left from an earlier visit are dropped first.
+            OnBoardingOKButton.onClick.RemoveAllListeners();
             OnBoardingOKButton.onClick.AddListener(() =>
             {
                 BlackScreen.GetComponent<OnboardingBlackLayer>().ResetSorting(

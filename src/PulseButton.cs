@@ -16,7 +16,8 @@ public class PulseButton : MonoBehaviour {
         // With min 1 and max 1.5 the step is 0.25, and scale runs 1.25, 1.5, 1.75 before turning,
         // because both bounds are strict.
         stepSize = (max-min)/2;
-        stepVector *= stepSize;
+        stepVector = Vector3.one * stepSize;
+        StopAllCoroutines();
         StartCoroutine(Pulsate());
 	}
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Serializer;
 using Utils;
@@ -115,7 +116,7 @@ public class SportsMissionManager : SingletonBase<SportsMissionManager> {
                 break;
         }
 
-        // Params are parsed with the current culture, and a non-numeric param throws. A later
+        // Params are parsed with the invariant culture, and a non-numeric param throws. A later
         // setting of the same kind overwrites an earlier one.
         foreach (Mission.MissionSetting setting in currentMission.missionSettings)
         {
@@ -130,19 +131,19 @@ public class SportsMissionManager : SingletonBase<SportsMissionManager> {
                     break;
 
                 case Mission.MissionSettingType.ScaleCars:
-                    ScaleCars(float.Parse(setting.param), 0);
+                    ScaleCars(float.Parse(setting.param, CultureInfo.InvariantCulture), 0);
                     break;
 
                 case Mission.MissionSettingType.ScaleCarForEnemy:
-                    ScaleCars(float.Parse(setting.param), 2);
+                    ScaleCars(float.Parse(setting.param, CultureInfo.InvariantCulture), 2);
                     break;
 
                 case Mission.MissionSettingType.ScaleCarForYou:
-                    ScaleCars(float.Parse(setting.param), 1);
+                    ScaleCars(float.Parse(setting.param, CultureInfo.InvariantCulture), 1);
                     break;
 
                 case Mission.MissionSettingType.ScaleBalls:
-                    ScaleBalls(float.Parse(setting.param));
+                    ScaleBalls(float.Parse(setting.param, CultureInfo.InvariantCulture));
                     break;
                 default:
                     break;

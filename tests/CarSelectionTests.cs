@@ -143,6 +143,8 @@ public class CarSelectionTests
 		Assert.Equal ("CPU", Text (S + "/BgRed/CpuOrP2"));
 		Assert.Equal (0, Settings.p2Car);
 		Assert.True (Settings.p2AIOn && StartEnabled ());
+		TestHost.Run ("click " + S + "/HelmetButton", "click " + S + "/HelmetButton");
+		Assert.False (TestHost.Find (S + "/CarsRed").activeSelf);
 	}
 
 	[Fact]
@@ -158,5 +160,9 @@ public class CarSelectionTests
 		Assert.False (TestHost.Find (S + "/SportsTypePopUp").activeSelf);
 		Move ("CarsBlue", 1);
 		Assert.Equal (5, Settings.p1Car);
+		// Past the tutorial the arrow leaves the phase alone.
+		GameManager.Instance.PlayerData.gamePhase = 5;
+		TestHost.Run ("click " + S + "/ArenaRight");
+		Assert.Equal (5, GameManager.Instance.PlayerData.gamePhase);
 	}
 }

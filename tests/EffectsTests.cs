@@ -172,6 +172,11 @@ public class EffectsTests
 		}
 		Assert.Equal (new[] { 1.25f, 1.5f, 1.75f, 1.5f, 1.25f, 1f, 0.75f, 1f }, scales.Take (8));
 		Assert.Equal (new[] { xs [0] - 3f, xs [0] + 3f }, new[] { xs.Min (), xs.Max () });
+		// Pulsing again keeps one pulse at the same step.
+		TestHost.Run ("call " + M + "/PlayButton PulseButton Pulse");
+		float scale = play.localScale.x;
+		TestHost.Run ("tick");
+		Assert.Equal (0.25f, Mathf.Abs (play.localScale.x - scale));
 
 		TestHost.Find ("Canvas/BlackLayer").SetActive (true);
 		Assert.Equal (new Vector2 (1280f, 720f), Get<RectTransform> ("Canvas/BlackLayer").sizeDelta);

@@ -54,6 +54,8 @@ public class LeagueTests
 		data.redRivals [0].defeated = true;
 		data.showLeagueOnBoarding = true;
 		TestHost.Run ("call Canvas/MenuHandler/Main MainMenu OnClickSuperstarStadium", "tick 1");
+		// Left and opened again before the walkthrough is done.
+		TestHost.Run ("call " + Ladder + " LadderMenu TransitionToPreviousScreen", "tick 1", "call Canvas/MenuHandler/Main MainMenu OnClickSuperstarStadium", "tick 1");
 
 		Transform goldCars = Cars (LeagueManager.Ranks.Gold);
 		GameObject self = goldCars.GetChild (1).gameObject;

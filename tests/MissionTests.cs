@@ -89,8 +89,19 @@ public class MissionTests
 		PlayerData p = GameManager.Instance.PlayerData;
 		p.redRivals = new[] { new RedRival { carId = 4, titleKey = "red_rival_title", descriptionKey = "red_rival_desc" } };
 		DailySportsChallenge rival = SportsMissionManager.Instance.GetNewChallenge ();
-		rival.requirement = 1;
+		rival.requirement = 7;
 		Play (rival);
+		// A goal past the star row fills no star and breaks nothing.
+		const string Goal = "trigger enter Arena/Goal1 Ball", Continue = "click GameUI/GoalMenu/Buttons/Continue";
+		TestHost.Run (Goal, "tick 2");
+		GameManager.Instance.footballScore1 = 5;
+		TextWriter output = Console.Out;
+		StringWriter log = new StringWriter ();
+		Console.SetOut (log);
+		TestHost.Run (Continue, "tick", Goal, "tick 2", Continue, "tick");
+		Console.SetOut (output);
+		Assert.DoesNotContain ("Error", log.ToString ());
+		Assert.Equal (6, GameManager.Instance.footballScore1);
 		TestHost.Run ("trigger enter Arena/Goal1 Ball", "tick 3", "click GameUI/Drones/LeagueStatus/Menu", "tick");
 		Assert.True (p.showLeagueOnBoarding);
 		Assert.Contains ("\"defeated\": true", File.ReadAllText (Path.Combine (dir, "save.json")));
@@ -140,7 +151,11 @@ public class MissionTests
 		g.matchSettings.p1Car = 6;
 		g.PlayerData.currentSportsChallenge = Challenge ("{\"tags\":[\"IceHockey\"],\"requirement\":4,\"endConditions\":[" + Win + "],\"missionSettings\":["
 			+ "{\"type\":\"CertainCarForEnemy\",\"param\":\"3\"},{\"type\":\"ScaleCars\",\"param\":\"0.7\"},{\"type\":\"ScaleCarForEnemy\",\"param\":\"1.5\"},{\"type\":\"ScaleBalls\",\"param\":\"1.6\"}]}");
+		// The settings read the same on a device with a decimal comma.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo ("de-DE");
 		SportsMissionManager.Instance.SetupMissionParameters ();
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 		MatchSettings m = g.matchSettings;
 		Assert.Equal (new object[] { false, true, 0, 3, 5, 5, 0.7f, 1.5f, 1.6f, -3, 4 },
 			new object[] { m.p1AIOn, m.p2AIOn, m.p1Car, m.p2Car, m.p1Helmet, m.p2Helmet, m.p1Scale, m.p2Scale, m.ballScale, m.level, g.matchLength });

@@ -148,6 +148,10 @@ public class ShopTests
 		EngineLoop.Frame (0f);
 		Assert.True (Logged ("select_content", "MatchRewardAd"));
 		Assert.Equal (90, gm.PlayerData.coins);
+		// A plain ad after a rewarded one pays nothing.
+		ads.ShowAd ();
+		EngineLoop.Frame (0f);
+		Assert.Equal (90, gm.PlayerData.coins);
 
 		DateTime before = gm.PlayerData.resetAdSkip;
 		ads.ShowRewardedAd (Utils.AdRewardType.SkipMission, "Mission");

@@ -81,11 +81,10 @@ namespace Utils
                 i.canShow = () => {
                     var gm = SingletonBase<GameManager>.Instance;
                     int unlockedItems = gm.PlayerData.openCarIds.Count + gm.PlayerData.openLevelIds.Count;
-                    // The level count is added twice and no car counts that are not from the slot
-                    // machine are subtracted; the notice shows while the player holds at least 300
-                    // coins and this total exceeds opened cars plus opened levels.
+                    // No car counts that are not from the slot machine are subtracted; the notice
+                    // shows while the player holds at least 300 coins and the locked slot machine
+                    // cars and levels outnumber opened cars plus opened levels.
                     int totalItems = gm.GetLockedItems(ItemType.Car, UnlockedBy.SlotMachine).Count + 
-                        gm.GetLockedItems(ItemType.Level, UnlockedBy.SlotMachine).Count + 
                         gm.GetLockedItems(ItemType.Level, UnlockedBy.SlotMachine).Count;
                     
                     if (gm.PlayerData.coins >= 300 && unlockedItems < totalItems)
