@@ -50,13 +50,13 @@ public class AdsHelper : SingletonBase<AdsHelper>
             // Shares by AdNetworkIds value: 96-100 gives Vungle, 91-95 Chartboost, 86-90 AdMob and
             // 1-85 Unity Ads.
             if (randomValue > 95)//5% chance
-                GameManager.instance.PlayerData.adNetworkId = 2;
+                GameManager.instance.PlayerData.adNetworkId = (int)AdNetworkIds.Vungle;
             else if (randomValue > 90)//Next 5% chance (10%)
-                GameManager.instance.PlayerData.adNetworkId = 3;
+                GameManager.instance.PlayerData.adNetworkId = (int)AdNetworkIds.Chartboost;
             else if (randomValue > 85)//Next 5% chance (15%)
-                GameManager.instance.PlayerData.adNetworkId = 4;
+                GameManager.instance.PlayerData.adNetworkId = (int)AdNetworkIds.AdMob;
             else//85% chance
-                GameManager.instance.PlayerData.adNetworkId = 1;                
+                GameManager.instance.PlayerData.adNetworkId = (int)AdNetworkIds.UnityAds;                
             GameManager.instance.SaveGame();
         }
 

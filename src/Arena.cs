@@ -195,13 +195,13 @@ public class Arena : MonoBehaviour
             //Environment setup
 			if (lightPrefab != null)
 			{
-				lightObj = (GameObject)Instantiate(lightPrefab, _lightSpawnPosition,
-        						Quaternion.identity) as GameObject;
+				lightObj = Instantiate(lightPrefab, _lightSpawnPosition,
+        						Quaternion.identity);
 			}
 			else
 			{
-				lightObj = (GameObject)Instantiate(Resources.Load<GameObject>("Scene/SunLight"), _lightSpawnPosition,
-        						Quaternion.identity) as GameObject;
+				lightObj = Instantiate(Resources.Load<GameObject>("Scene/SunLight"), _lightSpawnPosition,
+        						Quaternion.identity);
 			}
             lightObj.transform.parent = transform;
         }

@@ -38,8 +38,8 @@ public class ArenaBackground : MonoBehaviour
 
     void Awake()
     {
-        // 15 is the initial pool size and list capacity. The arguments 5 and transform are passed
-        // to the pool as shown.
+        // 15 is the initial pool size and list capacity. The pool grows by 5 and parents its objects
+        // under this transform.
         flashes = new List<Animator>(15);
         flashPool = new Utils.DynamicGameObjectPool(cameraFlash, 15, 5, transform);
 
@@ -76,7 +76,7 @@ public class ArenaBackground : MonoBehaviour
     void Start()
     {
         SetCrowdAlpha(0.3f);
-        _camera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>(); ;
+        _camera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
     }
 
     void Update()

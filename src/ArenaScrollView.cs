@@ -186,7 +186,7 @@ public partial class ArenaScrollView : ScrollViewBehavior, ScrollViewBehavior.Li
             // does nothing.
             if (DriveAheadStoreAssets.LEVELPRICES.ContainsKey(sItem.objectId))
             {
-                currentItemName.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = DriveAheadStoreAssets.LEVELPRICES[(int)sItem.objectId].ToString();
+                currentItemName.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = DriveAheadStoreAssets.LEVELPRICES[sItem.objectId].ToString();
             }
             else
             {

@@ -53,7 +53,7 @@ public class BgScreen : MonoBehaviour
         // is placed at y=-2000, out of view.
         _recordQuadLowerRight = new Vector3(_recordQuadPos.x + _bgScreenWidth * (_recordingWidth - 1) / 2, _recordQuadPos.y - _bgScreenHeight * _recordingHeight / 2, 0);
         _recordQuad = GameObject.CreatePrimitive(PrimitiveType.Quad);
-        _recordQuad.transform.localScale = new Vector3(118 * _recordingWidth, 50 * _recordingHeight, 1);
+        _recordQuad.transform.localScale = new Vector3(_bgScreenWidth * _recordingWidth, _bgScreenHeight * _recordingHeight, 1);
         _recordQuad.transform.position = _recordQuadPos;
         _recordQuad.transform.eulerAngles = new Vector3(0, 180, 0);
 
@@ -62,7 +62,7 @@ public class BgScreen : MonoBehaviour
         _recordQuadMaterial.SetTexture("_MainTex", recordTexture);
 
         recordCamera.targetTexture = recordTexture;
-        recordCamera.orthographicSize = 50.0f * _recordingHeight / 2;
+        recordCamera.orthographicSize = _bgScreenHeight * _recordingHeight / 2f;
         _recordCameraTransform = recordCamera.transform;
     }
 

@@ -199,7 +199,7 @@ public partial class CarScrollView : ScrollViewBehavior, ScrollViewBehavior.List
             // nothing.
             if (DriveAheadStoreAssets.CHARACTERPRIZES.ContainsKey(sItem.objectId))
             {
-                currentItemName.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = DriveAheadStoreAssets.CHARACTERPRIZES[(int)sItem.objectId].ToString();
+                currentItemName.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = DriveAheadStoreAssets.CHARACTERPRIZES[sItem.objectId].ToString();
             }
             else
             {

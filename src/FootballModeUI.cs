@@ -201,7 +201,7 @@ public class FootballModeUI : MonoBehaviour
 		{
 			// Aspect ratios of 1.34 or less count as 4:3, for example 1024x768 gives 1.333, and
 			// use the 4:3 layout.
-			if ((float)Screen.width / ((float)Screen.height * 1.0f) > 1.34f)
+			if ((float)Screen.width / Screen.height > 1.34f)
 			{
 				//default layout
 				droneMenuHandler.SetLayoutIndex(1);
@@ -466,7 +466,7 @@ public class FootballModeUI : MonoBehaviour
 		_BobbleHead.transform.SetSiblingIndex(0);// Sibling Index of first item
 		_BobbleHead.GetComponent<SportsBobbleHeadManager>().SetClothes(_sceneScript.mapScript.theme);
 		
-		if ((float)Screen.width / ((float)Screen.height * 1.0f) > 1.34f)
+		if ((float)Screen.width / Screen.height > 1.34f)
 		{
 			_BobbleHead.GetComponent<SportsBobbleHeadManager>().SetBubble(SportsBobbleHeadBubble.SpeechBubble.Reward);
 		}

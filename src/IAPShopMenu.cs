@@ -44,12 +44,11 @@ public class IAPShopMenu : MonoBehaviour
 
         AnalyticsController.Event("Enter IAP Shop", new[] { "Menu" });
 
-        GameObject obj;
         // Shown on the ad button; WatchAddClicked passes its own 40, so both must change together.
         var rewardAmount = 40;
 
-        obj = MakeButton(8, rewardAmount.ToString(), LocalizationManager.Instance.GetString("watch_ad"), IapButtonPrefab);
-        adButton = obj.GetComponentInChildren<Button>();
+        GameObject adButtonObject = MakeButton(8, rewardAmount.ToString(), LocalizationManager.Instance.GetString("watch_ad"), IapButtonPrefab);
+        adButton = adButtonObject.GetComponentInChildren<Button>();
         // Read once here and again after each ad click; the button does not refresh if an ad
         // finishes loading while the shop is open.
         adButton.interactable = AdsHelper.Instance.IsAdReady();

@@ -359,8 +359,7 @@ public class LadderScrollView : ScrollRect
         for (int i = 0; i < rivals.Length; i++)
         {
             ret[i] = GameObject.Instantiate(this.CarTemplate);
-            int x = SingletonBase<LeagueManager>.Instance.GetRank(rivals[i].starAmount);
-            index = (LeagueManager.Ranks)x;
+            index = (LeagueManager.Ranks)SingletonBase<LeagueManager>.Instance.GetRank(rivals[i].starAmount);
             ret[i].transform.SetParent(Leagues[(int)index].transform.GetChild(1));
 
             if (index == LeagueManager.Ranks.Diamond)

@@ -76,8 +76,6 @@ public class MainIAPMenu : MenuScreenBase
         Transform particles = CoinMeter.transform.Find("FlyingCoins");
         particles.position = v3;
 
-        Transform textAdder = CoinMeter.transform.Find("CoinMeter");
-
         particles.GetComponent<ParticleAttraction>().RestoreDefaultPosition();
 
         GameManager.Instance.activeCoinMeter = CoinMeter;

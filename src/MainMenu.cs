@@ -113,8 +113,7 @@ public class MainMenu : MenuScreenBase
 		{
 			BH.GetComponent<SportsBobbleHeadManager> ().ShowBubble (0);
 
-			Transform holder = null;
-			holder = transform.Find ("AnimatedFromRight");
+			Transform holder = transform.Find ("AnimatedFromRight");
 
 			BH.transform.parent = holder;
 		}
@@ -231,9 +230,8 @@ public class MainMenu : MenuScreenBase
 			{
 				Application.OpenURL ("https://play.google.com/store/apps/details?id=com.pribevik.driveaheadsports");
 			};
-			string bundleVersion = "";
 			// Popup subtitle in the form "installed → store", for example "1.2 → 1.3".
-			bundleVersion = CurrentBundleVersion.version + " → " + _gman.daStoreInfo.currentStoreVersion;
+			string bundleVersion = CurrentBundleVersion.version + " → " + _gman.daStoreInfo.currentStoreVersion;
 			popup.Init (LocalizationManager.Instance.GetString ("a_new_version_is_available_for_download"), bundleVersion, string.Empty, string.Empty, string.Empty, null, default(Vector2), b1, b2, -1f);
 			MenuHandlerScript.ShowPopup (popup, false);
 			_gman.daStoreInfo.updateAvailable = false;
@@ -685,7 +683,6 @@ public class MainMenu : MenuScreenBase
 		var flyingItem = coinButton.transform.Find ("FlyingCoins");
 		flyingItem.position = carMeter;
 
-		var cc = coinButton.transform.Find ("CoinMeter");
 		flyingItem.GetComponent<ParticleAttraction> ().RestoreDefaultPosition ();
 
 		GameManager.Instance.activeCoinMeter = coinButton;

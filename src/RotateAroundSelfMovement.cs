@@ -12,8 +12,7 @@ public class RotateAroundSelfMovement : MonoBehaviour {
         // 1, so reversal has even odds.
         if (!UnityEngine.Networking.NetworkClient.active && randomizeDirection)
         {
-            int val = UnityEngine.Random.Range(0, 2);
-            if (val == 0)
+            if (UnityEngine.Random.Range(0, 2) == 0)
             {
                 speed = -speed;
             }

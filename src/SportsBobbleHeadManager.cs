@@ -161,7 +161,7 @@ public class SportsBobbleHeadManager : MonoBehaviour
             {
                 SetBubble(SportsBobbleHeadBubble.SpeechBubble.Normal);
                 SetButton(SportsBobbleHeadBubble.BubbleButton.Casino).onClick
-                    .AddListener(() => { FindObjectOfType<MenuHandler>().Sidebar.GetComponent<SidebarScript>().OnClick(6); });
+                    .AddListener(() => { FindObjectOfType<MenuHandler>().Sidebar.GetComponent<SidebarScript>().OnClick((int)Menus.Casino); });
 
                 Bubble.SetupText(pitem.textKeys[0]);
             }
@@ -226,9 +226,7 @@ public class SportsBobbleHeadManager : MonoBehaviour
 
         Application.OpenURL("https://www.youtube.com/watch?v=" + key);
 
-        var data = SingletonBase<GameManager>.Instance.PlayerData;
-
-        data.shownYoutubeVideos.Add(key);
+        SingletonBase<GameManager>.Instance.PlayerData.shownYoutubeVideos.Add(key);
         SingletonBase<GameManager>.Instance.SaveGame();
     }
 

@@ -28,7 +28,7 @@ public class ZoomInEffect : MonoBehaviour {
         if (myTransform.localScale.x >= 1 && myTransform.localScale.y >= 1)
         {
             myTransform.localScale = Vector3.one;
-            targetScaleReached = true; ;
+            targetScaleReached = true;
         }
     }
 
