@@ -9,14 +9,12 @@ public class Fire : MonoBehaviour
     public ParticleSystem fireParticleSystem;
 
 
-    int _waterLayerMask;
+    int _waterLayer;
 
 	// Use this for initialization
 	void Start ()
 	{
-	    // NameToLayer returns a layer index rather than a mask, which matches the comparison with
-	    // gameObject.layer.
-	    _waterLayerMask = LayerMask.NameToLayer("Water");
+	    _waterLayer = LayerMask.NameToLayer("Water");
 	}
 	
 	// Update is called once per frame
@@ -26,7 +24,7 @@ public class Fire : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.layer == _waterLayerMask)
+        if (other.gameObject.layer == _waterLayer)
         {
             fireParticleSystem.Clear();
             fireParticleSystem.enableEmission = false;

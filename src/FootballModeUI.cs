@@ -333,9 +333,9 @@ public class FootballModeUI : MonoBehaviour
                         // RemoveStar returning true makes the lost-star drone show with true.
                         // Otherwise it shows with false at rank 5 or above, and at lower ranks the
                         // mission-failed screen shows instead.
-                        bool removeSeason = SingletonBase<LeagueManager>.Instance.RemoveStar();
+                        bool starRemoved = SingletonBase<LeagueManager>.Instance.RemoveStar();
 
-                        if (removeSeason)
+                        if (starRemoved)
                         {
                             StartCoroutine(ShowLoseStarsWithDelay(1, true));
                         }

@@ -216,76 +216,76 @@ public class LadderScrollView : ScrollRect
     private void PlaceSelf()
     {
         // -1 asks the league manager for the player's own rank and stars, not a rival's.
-        int index = SingletonBase<LeagueManager>.Instance.GetRank(-1);
+        int rank = SingletonBase<LeagueManager>.Instance.GetRank(-1);
 
-        if (index == (int)LeagueManager.Ranks.Diamond)
+        if (rank == (int)LeagueManager.Ranks.Diamond)
         {
             flagBools[0] = true;
         }
 
-        if (index == (int)LeagueManager.Ranks.Star)
+        if (rank == (int)LeagueManager.Ranks.Star)
         {
             flagBools[1] = true;
         }
 
-        if (index == (int)LeagueManager.Ranks.Superstar)
+        if (rank == (int)LeagueManager.Ranks.Superstar)
         {
             flagBools[2] = true;
         }
 
         int stars = SingletonBase<LeagueManager>.Instance.GetCurrentRankStars(-1);
 
-        GameObject ob = GameObject.Instantiate(this.CarTemplate);
-        Self = ob;
-        GameObject league = Leagues[index];
-        ob.transform.SetParent(league.transform.GetChild(1));
+        GameObject carObject = GameObject.Instantiate(this.CarTemplate);
+        Self = carObject;
+        GameObject league = Leagues[rank];
+        carObject.transform.SetParent(league.transform.GetChild(1));
 
-        LadderCar car = ob.GetComponent<LadderCar>();
+        LadderCar car = carObject.GetComponent<LadderCar>();
         car.Initialize(SingletonBase<AssetManager>.Instance.GetSprite("formula_blue_built", false), stars);
 
-        GameObject obj = GameObject.Instantiate(this.SelfTemplate);
-        obj.transform.SetParent(ob.transform);
+        GameObject boxObject = GameObject.Instantiate(this.SelfTemplate);
+        boxObject.transform.SetParent(carObject.transform);
 
-        Transform test = league.transform.GetChild(1).GetChild(0);
-        int indexAmount = 0;
-        int maximum = 0;
+        Transform otherCar = league.transform.GetChild(1).GetChild(0);
+        int siblingIndex = 0;
+        int iterations = 0;
 
         // Reorders the cars in the league so that cars with at least as many stars as the player
         // go after it. Each such car is moved to the end and the same index is checked again. For
         // example, with rivals holding 3, 7 and 2 stars and the player on 5, the order becomes 3,
         // 2, player, 7.
-        while (test != car.transform)
+        while (otherCar != car.transform)
         {
-            maximum++;
-            if (test.GetComponent<LadderCar>().StarAmount >= stars)
+            iterations++;
+            if (otherCar.GetComponent<LadderCar>().StarAmount >= stars)
             {
-                test.SetAsLastSibling();
-                test = league.transform.GetChild(1).GetChild(indexAmount);
+                otherCar.SetAsLastSibling();
+                otherCar = league.transform.GetChild(1).GetChild(siblingIndex);
             }
             else
             {
-                indexAmount += 1;
-                test = league.transform.GetChild(1).GetChild(indexAmount);
+                siblingIndex += 1;
+                otherCar = league.transform.GetChild(1).GetChild(siblingIndex);
             }
 
             // Hard limit so that a missing match cannot keep the loop running forever.
-            if (maximum > 500)
+            if (iterations > 500)
             {
                 break;
             }
         }
 
-        Vector3 bob = obj.transform.localPosition;
-        bob.x = 0f;
-        bob.y = 60f;
-        obj.transform.localPosition = bob;
+        Vector3 boxPosition = boxObject.transform.localPosition;
+        boxPosition.x = 0f;
+        boxPosition.y = 60f;
+        boxObject.transform.localPosition = boxPosition;
 
-        LadderBox box = obj.GetComponent<LadderBox>();
+        LadderBox box = boxObject.GetComponent<LadderBox>();
         // 5 is passed in the position where rivals pass their car id.
-        box.Initialize(stars, index, 5, string.Empty, true, 0);
+        box.Initialize(stars, rank, 5, string.Empty, true, 0);
 
-        obj.SetActive(true);
-        ob.SetActive(true);
+        boxObject.SetActive(true);
+        carObject.SetActive(true);
 
         if(isOnboardingOn())
         {
@@ -293,11 +293,11 @@ public class LadderScrollView : ScrollRect
 
             // Slot 2 of the phase-4 highlight list first points at the player's car. It is later
             // moved to the first rival.
-            BlackScreen.GetComponent<OnboardingBlackLayer>().onboardingPhase4ActiveObjects[2] = ob;
+            BlackScreen.GetComponent<OnboardingBlackLayer>().onboardingPhase4ActiveObjects[2] = carObject;
             BlackScreen.GetComponent<OnboardingBlackLayer>().ignorePhase = true;
             BlackScreen.SetActive(true);
 
-            OnBoardingBubble1.transform.SetParent(ob.transform);
+            OnBoardingBubble1.transform.SetParent(carObject.transform);
             OnBoardingBubble1.transform.SetAsFirstSibling();
             OnBoardingBubble1.transform.localPosition = new Vector3(70, 110, 0);
 
@@ -352,27 +352,27 @@ public class LadderScrollView : ScrollRect
 
         GameObject[] ret = new GameObject[rivals.Length];
 
-        LeagueManager.Ranks index;
+        LeagueManager.Ranks rank;
 
         // The first pass only creates and parents cars and sets league flags, so every car exists
         // before any is initialised.
         for (int i = 0; i < rivals.Length; i++)
         {
             ret[i] = GameObject.Instantiate(this.CarTemplate);
-            index = (LeagueManager.Ranks)SingletonBase<LeagueManager>.Instance.GetRank(rivals[i].starAmount);
-            ret[i].transform.SetParent(Leagues[(int)index].transform.GetChild(1));
+            rank = (LeagueManager.Ranks)SingletonBase<LeagueManager>.Instance.GetRank(rivals[i].starAmount);
+            ret[i].transform.SetParent(Leagues[(int)rank].transform.GetChild(1));
 
-            if (index == LeagueManager.Ranks.Diamond)
+            if (rank == LeagueManager.Ranks.Diamond)
             {
                 flagBools[0] = true;
             }
 
-            if (index == LeagueManager.Ranks.Star)
+            if (rank == LeagueManager.Ranks.Star)
             {
                 flagBools[1] = true;
             }
 
-            if (index == LeagueManager.Ranks.Superstar)
+            if (rank == LeagueManager.Ranks.Superstar)
             {
                 flagBools[2] = true;
             }
@@ -387,10 +387,10 @@ public class LadderScrollView : ScrollRect
             GameObject go = GameObject.Instantiate(this.RedRivalTemplate);
             go.transform.SetParent(ret[i].transform);
             go.SetActive(true);
-            Vector3 bob = go.transform.localPosition;
-            bob.x = 0f;
-            bob.y = 60f;
-            go.transform.localPosition = bob;
+            Vector3 boxPosition = go.transform.localPosition;
+            boxPosition.x = 0f;
+            boxPosition.y = 60f;
+            go.transform.localPosition = boxPosition;
             
             LadderBox box = go.GetComponent<LadderBox>();
             box.Initialize(stars, SingletonBase<LeagueManager>.Instance.GetRank(rivals[i].starAmount), rivals[i].carId,

@@ -125,9 +125,9 @@ private void UpdateData()
 {
 	var localizationManager = LocalizationManager.Instance;
 	var leagueManager = LeagueManager.Instance;
-	var previousRank = (LeagueManager.Ranks)LeagueManager.Instance.GetRank(-1);
+	var currentRank = (LeagueManager.Ranks)LeagueManager.Instance.GetRank(-1);
 
-	var previousRankLocalizedKey = leagueManager.GetRankNameKey(-1);
+	var currentRankLocalizedKey = leagueManager.GetRankNameKey(-1);
 
 	var nextRankLocalizedKey = string.Empty;
 
@@ -137,46 +137,46 @@ private void UpdateData()
 	SeasonEndsIn.text = LocalizationManager.Instance.GetString("ends_in") + " " + string.Format("{0:00}:{1:00}:{2:00}:{3:00}", timeLeft.Days, timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
 
 	// Superstar has no next rank, so only the current rank and a bare star count are shown.
-	if (previousRank == LeagueManager.Ranks.Superstar)
+	if (currentRank == LeagueManager.Ranks.Superstar)
 	{
-		CurrentNext.text = localizationManager.GetString("current") + " " + localizationManager.GetString(previousRankLocalizedKey);
+		CurrentNext.text = localizationManager.GetString("current") + " " + localizationManager.GetString(currentRankLocalizedKey);
 		Progress.text = leagueManager.GetCurrentRankStars(-1).ToString();
 	}
 	else
 	{
 		nextRankLocalizedKey = leagueManager.GetNextRankNameKey();
-		CurrentNext.text = localizationManager.GetString("current") + " " + localizationManager.GetString(previousRankLocalizedKey) + " - " + localizationManager.GetString("next") + " " + localizationManager.GetString(nextRankLocalizedKey);
+		CurrentNext.text = localizationManager.GetString("current") + " " + localizationManager.GetString(currentRankLocalizedKey) + " - " + localizationManager.GetString("next") + " " + localizationManager.GetString(nextRankLocalizedKey);
 		// Shows progress as "stars/required", e.g. 3 of 10 gives "3/10".
 		Progress.text = leagueManager.GetCurrentRankStars(-1).ToString() + "/" + leagueManager.GetRequiredStars((LeagueManager.Ranks)leagueManager.GetRank(-1));
 	}
 
 	// A rank outside the listed ones leaves the sprite null, which clears the image.
 	Sprite spriteTrophy = null;
-	if (previousRank == LeagueManager.Ranks.Bronze)
+	if (currentRank == LeagueManager.Ranks.Bronze)
 	{
 		spriteTrophy = Resources.Load<Sprite>("Bobblehead/TrophyBronze");
 	}
-	else if (previousRank == LeagueManager.Ranks.Silver)
+	else if (currentRank == LeagueManager.Ranks.Silver)
 	{
 		spriteTrophy = Resources.Load<Sprite>("Bobblehead/TrophySilver");
 	}
-	else if (previousRank == LeagueManager.Ranks.Gold)
+	else if (currentRank == LeagueManager.Ranks.Gold)
 	{
 		spriteTrophy = Resources.Load<Sprite>("Bobblehead/TrophyGold");
 	}
-	else if (previousRank == LeagueManager.Ranks.Platinum)
+	else if (currentRank == LeagueManager.Ranks.Platinum)
 	{
 		spriteTrophy = Resources.Load<Sprite>("Bobblehead/TrophyPlatinum");
 	}
-	else if (previousRank == LeagueManager.Ranks.Diamond)
+	else if (currentRank == LeagueManager.Ranks.Diamond)
 	{
 		spriteTrophy = Resources.Load<Sprite>("Bobblehead/TrophyDiamond");
 	}
-	else if (previousRank == LeagueManager.Ranks.Star)
+	else if (currentRank == LeagueManager.Ranks.Star)
 	{
 		spriteTrophy = Resources.Load<Sprite>("Bobblehead/TrophyStar");
 	}
-	else if (previousRank == LeagueManager.Ranks.Superstar)
+	else if (currentRank == LeagueManager.Ranks.Superstar)
 	{
 		spriteTrophy = Resources.Load<Sprite>("Bobblehead/TrophySuperStar");
 	}
@@ -185,31 +185,31 @@ private void UpdateData()
 	Trophy.SetNativeSize();
 	
 	Sprite spriteChest = null;
-	if (previousRank == LeagueManager.Ranks.Bronze)
+	if (currentRank == LeagueManager.Ranks.Bronze)
 	{
 		spriteChest = Resources.Load<Sprite>("Bobblehead/chest_bronze");
 	}
-	else if (previousRank == LeagueManager.Ranks.Silver)
+	else if (currentRank == LeagueManager.Ranks.Silver)
 	{
 		spriteChest = Resources.Load<Sprite>("Bobblehead/chest_silver");
 	}
-	else if (previousRank == LeagueManager.Ranks.Gold)
+	else if (currentRank == LeagueManager.Ranks.Gold)
 	{
 		spriteChest = Resources.Load<Sprite>("Bobblehead/chest_gold");
 	}
-	else if (previousRank == LeagueManager.Ranks.Platinum)
+	else if (currentRank == LeagueManager.Ranks.Platinum)
 	{
 		spriteChest = Resources.Load<Sprite>("Bobblehead/chest_platinum");
 	}
-	else if (previousRank == LeagueManager.Ranks.Diamond)
+	else if (currentRank == LeagueManager.Ranks.Diamond)
 	{
 		spriteChest = Resources.Load<Sprite>("Bobblehead/chest_diamond");
 	}
-	else if (previousRank == LeagueManager.Ranks.Star)
+	else if (currentRank == LeagueManager.Ranks.Star)
 	{
 		spriteChest = Resources.Load<Sprite>("Bobblehead/chest_star");
 	}
-	else if (previousRank == LeagueManager.Ranks.Superstar)
+	else if (currentRank == LeagueManager.Ranks.Superstar)
 	{
 		spriteChest = Resources.Load<Sprite>("Bobblehead/chest_superstar");
 	}
@@ -219,7 +219,7 @@ private void UpdateData()
 
 
 	// The challenge hint only applies at Bronze; its text is set even when hidden.
-	if (previousRank == LeagueManager.Ranks.Bronze)
+	if (currentRank == LeagueManager.Ranks.Bronze)
 	{
         BronzeChestText.gameObject.SetActive(true);
 	}

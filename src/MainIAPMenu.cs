@@ -5,8 +5,8 @@ public class MainIAPMenu : MenuScreenBase
     public GameObject returnButton;
     public RectTransform CoinTarget;
     public GameObject CoinMeter;
-    private GameObject Drone1;
-    private GameObject Drone2;
+    private GameObject IAPDrone;
+    private GameObject CasinoDrone;
     private GameObject AnimateFromTop;
     private bool updatePosition = true;
 
@@ -35,20 +35,20 @@ public class MainIAPMenu : MenuScreenBase
     public override void WillEnterMenu()
     {
         // Drones are fetched and reparented only once; later entries reuse them.
-        if (Drone1 == null && Drone2 == null)
+        if (IAPDrone == null && CasinoDrone == null)
         {
-            var drones = GetComponent<DroneMenuHandler>();
-            Drone1 = drones.GetDroneObject(DroneMenuHandler.DroneType.IAP);
-            Drone1.SetActive(true);
+            var droneMenuHandler = GetComponent<DroneMenuHandler>();
+            IAPDrone = droneMenuHandler.GetDroneObject(DroneMenuHandler.DroneType.IAP);
+            IAPDrone.SetActive(true);
             // Position is set before reparenting; the parent assignment keeps world position, so
             // the offset is not local to AnimateFromTop.
-            Drone1.transform.localPosition = new Vector3(-95f,-15f,0f);
-            Drone1.transform.parent = AnimateFromTop.transform;
+            IAPDrone.transform.localPosition = new Vector3(-95f,-15f,0f);
+            IAPDrone.transform.parent = AnimateFromTop.transform;
 
-            Drone2 = drones.GetDroneObject(DroneMenuHandler.DroneType.Casino);
-            Drone2.SetActive(true);
-            Drone2.transform.localPosition = new Vector3(95f, 0f, 0f);
-            Drone2.transform.parent = AnimateFromTop.transform;
+            CasinoDrone = droneMenuHandler.GetDroneObject(DroneMenuHandler.DroneType.Casino);
+            CasinoDrone.SetActive(true);
+            CasinoDrone.transform.localPosition = new Vector3(95f, 0f, 0f);
+            CasinoDrone.transform.parent = AnimateFromTop.transform;
         }
         base.WillEnterMenu();
         AnalyticsController.Event("Mode Selection Entered", new[] { "Menu" });
@@ -70,11 +70,11 @@ public class MainIAPMenu : MenuScreenBase
 
     private void SetupCoins()
     {
-        Vector3 v3 = Drone1.transform.position;
-        v3.x = 0f;
-        v3.y = 5f;
+        Vector3 flyingCoinsPosition = IAPDrone.transform.position;
+        flyingCoinsPosition.x = 0f;
+        flyingCoinsPosition.y = 5f;
         Transform particles = CoinMeter.transform.Find("FlyingCoins");
-        particles.position = v3;
+        particles.position = flyingCoinsPosition;
 
         particles.GetComponent<ParticleAttraction>().RestoreDefaultPosition();
 
@@ -86,13 +86,13 @@ public class MainIAPMenu : MenuScreenBase
 
     private void MakeDronesUninteractable()
     {
-        if (Drone2 != null)
+        if (CasinoDrone != null)
         {
-            Drone2.GetComponent<CasinoMenu>().MakeButtonsInteractable(false);
+            CasinoDrone.GetComponent<CasinoMenu>().MakeButtonsInteractable(false);
         }
-        if (Drone1 != null)
+        if (IAPDrone != null)
         {
-            Drone1.GetComponent<IAPShopMenu>().MakeButtonsInteractable(false);
+            IAPDrone.GetComponent<IAPShopMenu>().MakeButtonsInteractable(false);
         }
     }
 }

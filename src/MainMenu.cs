@@ -80,8 +80,8 @@ public class MainMenu : MenuScreenBase
 		// name every frame, so that object must exist whenever the panel is active.
 		if (Debug.isDebugBuild && testingMenu.activeInHierarchy)
 		{
-			var l = GameObject.Find ("LanguageText").GetComponent<Text> ();
-			l.text = "Language: " + LocalizationManager.Instance.GetCurrentLanguage ();
+			var languageText = GameObject.Find ("LanguageText").GetComponent<Text> ();
+			languageText.text = "Language: " + LocalizationManager.Instance.GetCurrentLanguage ();
 		}
 
 		// delayedEvent counts down from 0.5 seconds, set when the menu is entered. At zero it
@@ -440,10 +440,10 @@ public class MainMenu : MenuScreenBase
 				{
 					popup.Hide();
 				};
-				string businessText = LocalizationManager.Instance.GetString("sorry");
-				string actionText = LocalizationManager.Instance.GetString("cannot_log_in");
+				string titleText = LocalizationManager.Instance.GetString("sorry");
+				string descriptionText = LocalizationManager.Instance.GetString("cannot_log_in");
 
-				popup.Init (businessText, actionText, string.Empty, string.Empty, string.Empty, null, default(Vector2), b1, null, -1f);
+				popup.Init (titleText, descriptionText, string.Empty, string.Empty, string.Empty, null, default(Vector2), b1, null, -1f);
 				MenuHandlerScript.ShowPopup (popup, false);
 			}		
 
@@ -677,11 +677,11 @@ public class MainMenu : MenuScreenBase
 	void SetupCoins()
 	{
 		// Puts the flying coins at x 0 and y 5 in world space, taking z from the play button.
-		var carMeter = singlePlayerButton.transform.position;
-		carMeter.x = 0f;
-		carMeter.y = 5;
+		var flyingCoinsPosition = singlePlayerButton.transform.position;
+		flyingCoinsPosition.x = 0f;
+		flyingCoinsPosition.y = 5;
 		var flyingItem = coinButton.transform.Find ("FlyingCoins");
-		flyingItem.position = carMeter;
+		flyingItem.position = flyingCoinsPosition;
 
 		flyingItem.GetComponent<ParticleAttraction> ().RestoreDefaultPosition ();
 

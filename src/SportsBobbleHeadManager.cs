@@ -264,55 +264,55 @@ public class SportsBobbleHeadManager : MonoBehaviour
 
             helmet.gameObject.SetActive(false);
 
-            Sprite sp2 = Resources.Load<Sprite>("Bobblehead/bobblehead_hands");
+            Sprite handsSprite = Resources.Load<Sprite>("Bobblehead/bobblehead_hands");
 
             Transform hands = transform.Find("BobbleHeadGraphics/Hands");
             Image imghands = hands.GetComponent<Image>();
 
-            imghands.sprite = sp2;
+            imghands.sprite = handsSprite;
             imghands.SetNativeSize();
 
-            Sprite sp3 = Resources.Load<Sprite>("Bobblehead/bobblehead_middle");
+            Sprite middleSprite = Resources.Load<Sprite>("Bobblehead/bobblehead_middle");
 
             Transform middle = transform.Find("BobbleHeadGraphics/Middle");
-            middle.GetComponent<Image>().sprite = sp3;
+            middle.GetComponent<Image>().sprite = middleSprite;
 
-            Sprite sp4 = Resources.Load<Sprite>("Bobblehead/bobblehead_top");
+            Sprite topSprite = Resources.Load<Sprite>("Bobblehead/bobblehead_top");
 
             Transform top = transform.Find("BobbleHeadGraphics/Top");
-            top.GetComponent<Image>().sprite = sp4;
+            top.GetComponent<Image>().sprite = topSprite;
 
         }
         else if (theme == LevelTheme.Icehockey)
         {
-            Sprite sp = Resources.Load<Sprite>("Bobblehead/bobblehead_icehockey_helmet");
+            Sprite helmetSprite = Resources.Load<Sprite>("Bobblehead/bobblehead_icehockey_helmet");
 
             Transform helmet = transform.Find("BobbleHeadGraphics/Head/Helmet");
             Image imgHelmet = helmet.GetComponent<Image>();
-            imgHelmet.sprite = sp;
+            imgHelmet.sprite = helmetSprite;
             imgHelmet.SetNativeSize();
             // Sets a fixed offset for the hockey helmet relative to Head.
             helmet.GetComponent<RectTransform>().localPosition = new Vector3(-0.6f, 1.4f, 0);
             helmet.gameObject.SetActive(true);  
             
 
-            Sprite sp2 = Resources.Load<Sprite>("Bobblehead/bobblehead_hands_hockey");
+            Sprite handsSprite = Resources.Load<Sprite>("Bobblehead/bobblehead_hands_hockey");
 
             Transform hands = transform.Find("BobbleHeadGraphics/Hands");
             Image imghands = hands.GetComponent<Image>();
 
-            imghands.sprite = sp2;
+            imghands.sprite = handsSprite;
             imghands.SetNativeSize();
 
-            Sprite sp3 = Resources.Load<Sprite>("Bobblehead/bobblehead_middle");
+            Sprite middleSprite = Resources.Load<Sprite>("Bobblehead/bobblehead_middle");
 
             Transform middle = transform.Find("BobbleHeadGraphics/Middle");
-            middle.GetComponent<Image>().sprite = sp3;
+            middle.GetComponent<Image>().sprite = middleSprite;
 
-            Sprite sp4 = Resources.Load<Sprite>("Bobblehead/bobblehead_top");
+            Sprite topSprite = Resources.Load<Sprite>("Bobblehead/bobblehead_top");
 
             Transform top = transform.Find("BobbleHeadGraphics/Top");
-            top.GetComponent<Image>().sprite = sp4;
+            top.GetComponent<Image>().sprite = topSprite;
         }
         
     }
